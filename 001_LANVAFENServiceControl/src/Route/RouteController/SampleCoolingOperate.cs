@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using LANVAFEN.Service.Common.ReadXML;
+using LANVAFEN.Service.Control.Interface;
+using LANVAFEN.Service.Control.Modules;
+using LANVAFEN.Service.Model.Control;
+
+
+namespace LANVAFEN.Service.Control.Route.RouteController
+{
+    public class SampleCoolingOperate : FlowControlOperateImp
+    {
+        public virtual bool Operate(ReadConfigUtil config, DataEventArgs data)
+        {
+
+            var item1 = config.GetSpeed[0];
+            item1.Speed = 6;
+            SetSpeed(item1);
+
+            var item2 = config.GetSpeed[1];
+            item2.Speed = 6;
+            SetSpeed(item2);
+
+            //XYZ原点复位
+            List<string> lsitMotorNode = new List<string>
+            {
+                "MotorZ", "MotorX","MotorY"
+            };
+
+            lsitMotorNode.ForEach(async item =>
+            {
+                var res = await XYZGoBack(item);
+
+            });
+
+            item1 = config.GetSpeed[0];
+            SetSpeed(item1);
+
+            item2 = config.GetSpeed[1];
+            SetSpeed(item2);
+
+            return CoolingCommon.CoolingTimeCalculate(EquipmentName, data.DataManager);
+        }
+
+        /// <summary>
+        /// XYZ归零
+        /// </summary>
+        /// <param name="name"></param>
+        /// <returns></returns>
+        private async Task<bool> XYZGoBack(string name)
+        {
+            var portArgs = new PortArgs
+            {
+                ReadWay = "OriginalPosition",
+                TypeName = name,
+                WriteWay = WriteWay.SevenCoil
+            };
+
+            var res = (bool)DataCentre.GetClient.Factory(name).Read(portArgs) ||
+                      DataCentre.GetClient.Factory(name).Write(portArgs);
+            DataCentre.UpdateMotorPoint(name);
+            return res;
+        }
+
+
+
+        /// <summary>
+        /// 速度参数
+        /// </summary>
+        /// <param name="speed"></param>
+        public bool SetSpeed(MotorSpeed speed)
+        {
+            var portArgs = new PortArgs
+            {
+                TypeName = speed.NodeName,
+                Distance = speed.Speed,
+                WriteWay = WriteWay.Speed
+            };
+
+            var res = DataCentre.GetClient.Factory(speed.NodeName).Write(portArgs);
+            return res;
+        }
+
+        private const string EquipmentName = "SampleCooling";
+    }
+
+}

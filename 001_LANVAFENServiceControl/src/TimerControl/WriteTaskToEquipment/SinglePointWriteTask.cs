@@ -1,0 +1,37 @@
+using LANVAFEN.Service.Common;
+using LANVAFEN.Service.Common.Logging;
+using LANVAFEN.Service.Common.ReadXML;
+using LANVAFEN.Service.Control.ControlProxy;
+using LANVAFEN.Service.Control.Interface;
+using LANVAFEN.Service.Control.Modules;
+using LANVAFEN.Service.Dao;
+using LANVAFEN.Service.Model.Dao;
+using Microsoft.Extensions.Logging;
+
+namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
+{
+    public class SinglePointWriteTask : WriteTaskToEquipmentImp
+    {
+        public SinglePointWriteTask(ReadConfigUtil config, FlowContent operateController) : base(
+            config, operateController)
+        {
+        }
+
+        /// <summary>
+        /// Only route 1 is searched, and TaskRunning is not checked here.
+        /// </summary>
+        private EquipmentTask GetWashNewTask(int routeId)
+        {
+            var task = DataManager.QueryDoingSpTaskFirst(TaskState.New, routeId);
+            return task;
+        }
+
+        public override void WriteTaskToEquipmentEvent()
+        {
+            // The query runs twice, so the task dispatched can differ from the one checked, or be
+            // null if the first was taken in between.
+            if (GetWashNewTask(1) == null) return;
+            OperateController.OperateControllerContent(GetWashNewTask(1));
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace LANVAFEN.Service.Model.CRUDModules
+{
+    /// <summary>
+    /// 设备站点
+    /// </summary>
+    [Table("equipment_area")]
+    public record EquipmentArea : Axis
+    {
+        /// <summary>
+        /// Because this is a record that inherits Axis, equality compares every value, coordinates
+        /// included, not only SerialKey.
+        /// </summary>
+        [Key]
+        public int SerialKey { get; set; }
+
+        public string AreaName { get; set; }
+
+        public string PointName { get; set; }
+
+        public bool Enable { get; set; }
+    }
+}

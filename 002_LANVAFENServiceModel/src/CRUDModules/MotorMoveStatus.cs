@@ -1,0 +1,33 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace LANVAFEN.Service.Model.CRUDModules
+{
+    /// <summary>
+    /// 运动状态
+    /// </summary>
+    [Table("motor_move_status")]
+    public class MotorMoveStatus
+    {
+        /// <summary>
+        /// 自增键
+        /// </summary>
+        [Key]
+        public int SerialKey { get; set; }
+
+        /// <summary>
+        /// 电机名称
+        /// </summary>
+        public string MotorName { get; set; }
+
+        /// <summary>
+        /// 当前电机位置
+        /// </summary>
+        public double CurrentPosition { get; set; }
+
+        /// <summary>
+        /// 描述
+        /// </summary>
+        public string Description { get; set; }
+    }
+}

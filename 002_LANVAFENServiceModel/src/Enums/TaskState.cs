@@ -1,0 +1,49 @@
+using System.ComponentModel;
+
+namespace LANVAFEN.Service.Model.Enums
+{
+    /// <summary>
+    /// 任务状态
+    /// </summary>
+    public enum TaskState
+    {
+        /// <summary>
+        /// Numbering starts at 1, so a zero value matches no member.
+        /// </summary>
+        [Description("新建")]
+        New = 1,
+
+        [Description("等待")]
+        Waiting = 2,
+
+        [Description("进行")]
+        Doing = 3,
+
+        [Description("完成")]
+        Finished = 4,
+
+        [Description("击中")]
+        Hit = 5,
+
+        [Description("加液")]
+        AddLiquid = 6,
+
+        [Description("消解")]
+        Dissolve = 7,
+
+        [Description("滴定")]
+        Titration = 8,
+
+        [Description("执行")]
+        Execute = 9,
+
+        [Description("取消")]
+        Cancel = 10,
+
+        /// <summary>
+        /// Titration2 follows Cancel in numbering, so the values do not follow process order.
+        /// </summary>
+        [Description("滴定2")]
+        Titration2 = 11,
+    }
+}
