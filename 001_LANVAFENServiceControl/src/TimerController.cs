@@ -7,6 +7,7 @@ using LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment;
 using LANVAFEN.Service.Model.Control;
 using LANVAFEN.Service.Model.Dao;
 using LANVAFEN.Service.ServerClient;
+using Microsoft.Extensions.Logging;
 using System;
 using System.Linq;
 

@@ -150,6 +150,15 @@ namespace LANVAFEN.Service.Dao
             return Db.Queryable<EquipmentStatus>().First(item => item.EquipmentName.Equals(name));
         }
 
+        /// <summary>
+        /// 查询未完成的任务
+        /// </summary>
+        public List<EquipmentTask> GetExistTask()
+        {
+            TaskState[] states = { TaskState.New, TaskState.Doing };
+            return Db.Queryable<EquipmentTask>().Where(item => states.Contains(item.Status)).ToList();
+        }
+
         public PID GetPid(string type)
         {
             return Db.Queryable<PID>().First(item => item.TypeName.Equals(type));

@@ -3,11 +3,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LANVAFEN.Service.Common.ReadXML;
-using LANVAFEN.Service.Common.Connect;
 using LANVAFEN.Service.Model.Dao;
 using System.Reflection.Emit;
 using System.Security.Cryptography;
-using LANVAFEN.Service.Model.Dto;
 
 namespace LANVAFEN.Service.Dao
 {

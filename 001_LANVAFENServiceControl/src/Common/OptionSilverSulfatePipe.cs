@@ -1,6 +1,5 @@
 using LANVAFEN.Service.Control.Interface;
 using LANVAFEN.Service.Control.PortOperate;
-using LANVAFEN.Service.Model.Control.LiquidDrop;
 using System;
 
 namespace LANVAFEN.Service.Control.Common

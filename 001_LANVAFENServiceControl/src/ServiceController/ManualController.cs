@@ -1,9 +1,6 @@
 using Polly;
 using LANVAFEN.Service.Common.Extend;
 using LANVAFEN.Service.Common.ReadXML;
-using LANVAFEN.Service.Control.Cameras;
-using LANVAFEN.Service.Control.CustomException;
-using LANVAFEN.Service.Control.Enum;
 using LANVAFEN.Service.Dao;
 using LANVAFEN.Service.Model.Control;
 using LANVAFEN.Service.Model.Dao;

@@ -1,5 +1,4 @@
 using LANVAFEN.Service.Common.ReadXML;
-using LANVAFEN.Service.Control.CustomException;
 using LANVAFEN.Service.Dao;
 using LANVAFEN.Service.Model.Control;
 using LANVAFEN.Service.Model.Dao;

@@ -23,6 +23,6 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// <summary>
         /// 转动轴
         /// </summary>
-        public double LocationZF { get; set; }
+        public double LocationT { get; set; }
     }
 }

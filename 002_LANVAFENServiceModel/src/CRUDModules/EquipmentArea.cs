@@ -1,7 +1,8 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using LANVAFEN.Service.Model.CRUDModules;
 
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 设备站点
@@ -20,6 +21,6 @@ namespace LANVAFEN.Service.Model.CRUDModules
 
         public string PointName { get; set; }
 
-        public bool Enable { get; set; }
+        public bool Status { get; set; }
     }
 }

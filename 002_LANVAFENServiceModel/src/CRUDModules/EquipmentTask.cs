@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Text;
 
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 设备任务
@@ -26,7 +26,7 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// <summary>
         /// 任务来源
         /// </summary>
-        public string Source { get; set; }
+        public string OriginLocalName { get; set; }
 
         /// <summary>
         /// 进站时间
@@ -71,7 +71,32 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// <summary>
         /// 流路ID
         /// </summary>
-        public int RouteID { get; set; }
+        public int RouteId { get; set; }
+
+        /// <summary>
+        /// 流路步骤ID
+        /// </summary>
+        public int RouteStepId { get; set; }
+
+        /// <summary>
+        /// 步骤更新范围 Single/ALL
+        /// </summary>
+        public string RouteUpdateType { get; set; }
+
+        /// <summary>
+        /// 优先级
+        /// </summary>
+        public int Priority { get; set; }
+
+        /// <summary>
+        /// 样品浓度 Low/High
+        /// </summary>
+        public string SampleConcentration { get; set; }
+
+        /// <summary>
+        /// 硫酸汞体积
+        /// </summary>
+        public double HgSO4Volume { get; set; }
 
         /// <summary>
         /// 流路步骤[手动系统使用此字段判断当前执行到第几步了]
@@ -106,17 +131,17 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// <summary>
         /// 样品体积
         /// </summary>
-        public double SampleVolume { get; set; }
+        public double GetSampleVolume { get; set; }
 
         /// <summary>
         /// 样品倍数
         /// </summary>
-        public double SampleMultiple { get; set; }
+        public double GetSampleMultiple { get; set; }
 
         /// <summary>
         /// 快速判断TAN
         /// </summary>
-        public bool QuicklyTitration { get; set; }
+        public bool QuickTitration { get; set; }
 
         /// <summary>
         /// 预留字段
@@ -151,7 +176,7 @@ namespace LANVAFEN.Service.Model.CRUDModules
             StringBuilder builder = new StringBuilder();
             builder.Append($"SerialKey:{SerialKey},");
             builder.Append($"WaveKey:{WaveKey},");
-            builder.Append($"Source:{Source},");
+            builder.Append($"OriginLocalName:{OriginLocalName},");
             builder.Append($"CreateTime:{CreateTime},");
             // Status is written as its integer value, not its name, so the text stays the same if
             // enum names change but shifts if the enum values are renumbered.
@@ -162,7 +187,7 @@ namespace LANVAFEN.Service.Model.CRUDModules
             builder.Append($"Amount:{Amount},");
             builder.Append($"Result:{Result},");
             builder.Append($"CalibrationEnable:{CalibrationEnable},");
-            builder.Append($"RouteID:{RouteID},");
+            builder.Append($"RouteID:{RouteId},");
             builder.Append($"RouteStep:{RouteStep},");
             builder.Append($"Record:{Record},");
             builder.Append($"RouteType:{RouteType},");
@@ -170,9 +195,9 @@ namespace LANVAFEN.Service.Model.CRUDModules
             builder.Append($"TaskDetailName:{TaskDetailName},");
             // This label reads SampleQuality even though the value is SampleVolume, so anything
             // that searches this text must use the label as written.
-            builder.Append($"SampleQuality:{SampleVolume},");
-            builder.Append($"SampleMultiple:{SampleMultiple},");
-            builder.Append($"QuicklyTitration:{QuicklyTitration},");
+            builder.Append($"SampleQuality:{GetSampleVolume},");
+            builder.Append($"SampleMultiple:{GetSampleMultiple},");
+            builder.Append($"QuicklyTitration:{QuickTitration},");
             builder.Append($"Udf1:{Udf1},");
             builder.Append($"Udf2:{Udf2},");
             builder.Append($"Udf3:{Udf3}");

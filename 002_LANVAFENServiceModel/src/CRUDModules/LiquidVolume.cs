@@ -3,13 +3,13 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 液体体积
     /// </summary>
     [Table("liquid_volume")]
-    public class LiquidVolume
+    public class DropLiquid
     {
         /// <summary>
         /// 自增键
@@ -32,6 +32,9 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// <summary>
         /// 清洗体积
         /// </summary>
+        [ColumnWidth("1*"), DisplayName("润洗体积")]
+        public double WashVolume { get; set; }
+
         [ColumnWidth("1*"), DisplayName("清洗体积")]
         public double ClearVolume { get; set; }
 

@@ -1,13 +1,13 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 运动状态
     /// </summary>
     [Table("motor_move_status")]
-    public class MotorMoveStatus
+    public class EquipmentMotor
     {
         /// <summary>
         /// 自增键
@@ -18,12 +18,17 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// <summary>
         /// 电机名称
         /// </summary>
-        public string MotorName { get; set; }
+        public string EquipmentName { get; set; }
 
         /// <summary>
         /// 当前电机位置
         /// </summary>
-        public double CurrentPosition { get; set; }
+        public double FinalPoint { get; set; }
+
+        /// <summary>
+        /// 步数换算比例
+        /// </summary>
+        public double ConvertRatio { get; set; }
 
         /// <summary>
         /// 描述

@@ -1,7 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 路径节点数据表
@@ -19,7 +19,13 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// <summary>
         /// 路径枚举
         /// </summary>
-        public int RouteID { get; set; }
+        public int RouteId { get; set; }
+
+        public string RouteOpKey { get; set; }
+
+        public int RouteStepId { get; set; }
+
+        public int NextStep { get; set; }
 
         /// <summary>
         /// 路径执行顺序

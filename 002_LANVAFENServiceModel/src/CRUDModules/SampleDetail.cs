@@ -6,7 +6,7 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Threading.Tasks;
 
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Control
 {
     /// <summary>
     ///  样品详情
@@ -44,12 +44,12 @@ namespace LANVAFEN.Service.Model.CRUDModules
         [DisplayName("详细描述")]
         [Description("详细描述")]
         [ColumnWidth("1*")]
-        public string DetailInfo { get; set; }
+        public string Detail { get; set; }
 
         /// <summary>
         /// 取样体积
         /// </summary>
-        [Description("取样体积")]
+        [Description("样品体积")]
         [DisplayName("取样体积")]
         [ReadOnlyColumn]
         [ColumnWidth("1*")]
@@ -58,11 +58,27 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// <summary>
         /// 取样倍数
         /// </summary>
-        [Description("取样倍数")]
+        [Description("样品倍数")]
         [DisplayName("取样倍数")]
         [ReadOnlyColumn]
         [ColumnWidth("1*")]
-        public double SampleMultiple { get; set; }
+        public double Multiple { get; set; }
+
+        /// <summary>
+        /// 硫酸汞
+        /// </summary>
+        [Description("硫酸汞")]
+        [DisplayName("硫酸汞")]
+        [ColumnWidth("1*")]
+        public double HgSO4 { get; set; }
+
+        /// <summary>
+        /// 样品浓度 低/高
+        /// </summary>
+        [Description("样品浓度")]
+        [DisplayName("样品浓度")]
+        [ColumnWidth("1*")]
+        public string Concentration { get; set; }
 
         /// <summary>
         /// 样品类型
@@ -93,7 +109,7 @@ namespace LANVAFEN.Service.Model.CRUDModules
         [Description("快速滴定")]
         [DisplayName("快速滴定")]
         [IgnoreColumn]
-        public bool QuicklyTitration { get; set; }
+        public bool QuickTitration { get; set; }
 
         /// <summary>
         /// 任务状态
@@ -112,13 +128,13 @@ namespace LANVAFEN.Service.Model.CRUDModules
             // The default type is the literal "样品", so a new detail counts as an ordinary sample
             // unless changed.
             SampleType = "样品";
-            QuicklyTitration = false;
+            QuickTitration = false;
             // Set in code because DefaultValue is only metadata and does not assign the property.
             TaskStatus = DetailState.New;
             // The format uses month, day, minute, second with no hour, so two details made in the
             // same minute and second of another hour on one day get the same text, e.g. 03:12:05
             // and 04:12:05 on March 7 both give "03071205".
-            DetailInfo = DateTime.Now.ToString("MMddmmss");
+            Detail = DateTime.Now.ToString("MMddmmss");
         }
     }
 }

@@ -1,13 +1,13 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 任务路径输入枚举 task_route
     /// </summary>
     [Table("task_route")]
-    public class TaskRoute
+    public class Routes
     {
         /// <summary>
         /// Every field besides the key is a string, including IsInit, so a flag here is compared as
@@ -20,7 +20,11 @@ namespace LANVAFEN.Service.Model.CRUDModules
         public string From { get; set; }
         public string To { get; set; }
         public string IsInit { get; set; }
-        public string NextRoute { get; set; }
+        public int NextRoute { get; set; }
+
+        public int RouteId { get; set; }
+
+        public int InitStep { get; set; }
         public string Description { get; set; }
     }
 }

@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel;
 
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 滴定操作表
@@ -30,7 +30,11 @@ namespace LANVAFEN.Service.Model.CRUDModules
 
         [ColumnWidth("0.5*")]
         [DisplayName("阈值")]
-        public double RangeValue { get; set; }
+        public double LowValue { get; set; }
+
+        [ColumnWidth("0.5*")]
+        [DisplayName("高浓度阈值")]
+        public double HighValue { get; set; }
 
         /// <summary>
         /// Units differ between columns: this one is seconds, IntervalTime is milliseconds.
@@ -44,6 +48,10 @@ namespace LANVAFEN.Service.Model.CRUDModules
         public int ArriveCheckCount { get; set; }
 
         [ColumnWidth("1*")]
+        [DisplayName("褪色检测时间(s)")]
+        public int AfterWaitTime { get; set; }
+
+        [ColumnWidth("1*")]
         [DisplayName("间隔时间(ms)")]
         public int IntervalTime { get; set; }
 
@@ -52,7 +60,7 @@ namespace LANVAFEN.Service.Model.CRUDModules
         /// </summary>
         [ColumnWidth("1*")]
         [DisplayName("正常最大体积(ml)")]
-        public double NormalMaxDropVolume { get; set; }
+        public double MaxVolume { get; set; }
 
         [ColumnWidth("1*")]
         [DisplayName("标定最大体积(ml)")]
@@ -60,6 +68,6 @@ namespace LANVAFEN.Service.Model.CRUDModules
 
         [ColumnWidth("1*")]
         [DisplayName("快速滴定(ml)")]
-        public double QuicklyTitrationValue { get; set; }
+        public double QuickTitrationValue { get; set; }
     }
 }

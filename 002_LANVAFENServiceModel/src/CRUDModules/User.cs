@@ -1,4 +1,4 @@
-namespace LANVAFEN.Service.Model.CRUDModules
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 用户权限管理系统

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace LANVAFEN.Service.Model.Enums
+namespace LANVAFEN.Service.Model.Dao
 {
     /// <summary>
     /// 任务状态
@@ -45,5 +45,28 @@ namespace LANVAFEN.Service.Model.Enums
         /// </summary>
         [Description("滴定2")]
         Titration2 = 11,
+
+        /// <summary>
+        /// 等待进入流路 (1)
+        /// </summary>
+        Pendding = New,
+        Ready = New,
+        等待 = New,
+        状态12已解析 = New,
+
+        /// <summary>
+        /// 在流路中执行 (3)
+        /// </summary>
+        Processing = Doing,
+        就绪 = Doing,
+
+        /// <summary>
+        /// 流程结束 (4)
+        /// </summary>
+        Finish = Finished,
+        Used = Finished,
+        外排 = Finished,
+        状态13完成 = Finished,
+        已完成 = Finished,
     }
 }

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LANVAFEN.Service.Model.EventArgs
+namespace LANVAFEN.Service.Model.Control
 {
     /// <summary>
     /// 响应数据

@@ -1,10 +1,10 @@
-namespace LANVAFEN.Service.Model.XmlModules
+namespace LANVAFEN.Service.Model.Control
 {
     /// <summary>
     /// Speed, acceleration and deceleration are kept as separate integers for one node, and NodeId
     /// is the key that selects which node the values apply to.
     /// </summary>
-    public class SpeedConfig
+    public class MotorSpeed
     {
         /// <summary>
         /// 选择的节点Id
