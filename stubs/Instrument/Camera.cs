@@ -10,7 +10,12 @@ namespace LANVAFEN.Service.Common.Camera
     public static class CameraSimulation
     {
         /// <summary>Drops (20000 motor steps each) until the colour change, one entry per cup.</summary>
-        public static int[] EndPoints { get; set; } = { 101, 99, 100, 101, 80, 60, 97 };
+        public static int[] EndPoints
+        {
+            get => _endPoints;
+            set { _endPoints = value; _next = 0; }
+        }
+        private static int[] _endPoints = { 101, 99, 100, 101, 80, 60, 97 };
         public static double Baseline { get; set; } = 100;
         private static int _next;
         private static long _steps;

@@ -22,7 +22,7 @@ namespace LANVAFEN.Tests
             Directory.CreateDirectory(Work);
             var path = Path.Combine(Work, "LANVAFEN.config.xml");
             File.WriteAllText(path, File.ReadAllText(Path.Combine(Base, "LANVAFEN.config.xml"))
-                .Replace("Database=lanvafen;", $"Database={Name};")
+                .Replace("Database=lanvafen;", $"Database={Name};").Replace("<CoolingPipeWatingTime>5<", "<CoolingPipeWatingTime>0<")
                 .Replace("<ResultWordFilePath>Result<", $"<ResultWordFilePath>{Path.Combine(Work, "Result")}<")
                 .Replace("<TemplateFilePath>Template/Template.xlsx<", $"<TemplateFilePath>{Path.Combine(Work, "Template.xlsx")}<"));
             return new ReadConfigUtil(path);

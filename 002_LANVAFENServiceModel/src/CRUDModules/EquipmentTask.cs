@@ -165,6 +165,7 @@ namespace LANVAFEN.Service.Model.Dao
         public EquipmentTask() 
         {
             CreateTime = DateTime.Now;
+            Status = TaskState.New;
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
         /// </summary>
         private EquipmentTask GetBdNewTask(int routeId)
         {
-            var task = DataManager.QueryDoingBdTaskFirst(TaskState.New, routeId);
+            var task = DataManager.QueryDoingBdTaskFirst(TaskState.Doing, routeId);
 
             if (task != null) return task;
             if (DataManager.QueryEqualsRouteIdCount(routeId, "BD") > 0)

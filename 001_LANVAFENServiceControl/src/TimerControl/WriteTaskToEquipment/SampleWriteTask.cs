@@ -43,7 +43,7 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
                 if (coolingTask != null) return coolingTask;
             }
 
-            var task = DataManager.QueryNewTaskFirst(TaskState.New, routeId);
+            var task = DataManager.QueryNewTaskFirst(TaskState.Doing, routeId);
 
             if (task != null) return task;
             if (DataManager.QueryEqualsRouteIdCount(routeId, "SY") > 0)

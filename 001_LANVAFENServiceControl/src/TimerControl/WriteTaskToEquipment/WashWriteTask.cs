@@ -35,7 +35,7 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
         /// </summary>
         private EquipmentTask GetWashNewTask(int routeId)
         {
-            var task = DataManager.QueryDoingWashTaskFirst(TaskState.New, routeId);
+            var task = DataManager.QueryDoingWashTaskFirst(TaskState.Doing, routeId);
 
             if (task != null) return task;
             if (DataManager.QueryEqualsRouteIdCount(routeId, "Wash") > 0)
