@@ -44,13 +44,14 @@ namespace LANVAFEN.Service.ServerClient
         /// <summary>Heater setpoint: -99 paused, -100 off.</summary>
         public double SetValue { get; set; } = -100;
         public double ProcessValue { get; set; } = RoomTemperature;
+        /// <summary>A copy of every accepted write, in order.</summary>
         public List<PortArgs> Written { get; } = new List<PortArgs>();
 
         public bool Write(PortArgs args)
         {
             logger.LogInformation($"{Name} <- {args.WriteWay} {args.Distance} {args.Reserve}");
             if (Fail) return false;
-            lock (Written) Written.Add(args);
+            lock (Written) Written.Add(new PortArgs { TypeName = args.TypeName, WriteWay = args.WriteWay, Distance = args.Distance, Reserve = args.Reserve, ManualOrAuto = args.ManualOrAuto, ReadWay = args.ReadWay });
             if (Name == "Heat") SetValue = args.Distance;
             switch (args.WriteWay)
             {

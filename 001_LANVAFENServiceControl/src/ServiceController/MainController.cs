@@ -516,7 +516,7 @@ namespace LANVAFEN.Service.Control.ServiceController
                 {
                     batch.CurrentValue++;
                 }
-                _dataManager.Insert(batch);
+                if (batch.SerialKey == 0) _dataManager.Insert(batch); else _dataManager.Update(batch);
                 var wave = new Wavekey();
                 // The key is the date followed by the counter padded to three digits, e.g. day
                 // 20240105 with counter 7 gives "20240105007". Counters above 999 are not

@@ -239,7 +239,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         /// </summary>
         public bool ManualSampleDropLiquid(Dictionary<string, string> data1)
         {
-            var Task = new EquipmentTask();
+            var Task = new EquipmentTask { TaskType = "水样", GetSampleMultiple = 1 };
             var data = DataCentre.GetDataArgs(Task);
             data.Task.QuickTitration = Convert.ToBoolean(data1["IfFastDiding"]);
             _graber = data.LiquidDrop.Graber;
