@@ -33,8 +33,8 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
         }
 
         /// <summary>
-        /// Searches routes from routeId upward for the first new calibration task. It stops at the
-        /// first route that has no new task but still holds calibration tasks, so later routes
+        /// Searches routes from routeId upward for the first admitted (Doing) calibration task. It stops at the
+        /// first route that has no admitted task but still holds calibration tasks, so later routes
         /// wait. Route 9 is the last one searched.
         /// </summary>
         private EquipmentTask GetBdNewTask(int routeId)

@@ -32,7 +32,7 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
         }
         /// <summary>
         /// Walks sample routes upward, stopping at the first route that still holds sample tasks
-        /// but none new; route 11 is the last.
+        /// but none admitted (Doing); route 11 is the last.
         /// </summary>
         private EquipmentTask GetNewTask(int routeId)
         {
