@@ -5,6 +5,7 @@ using LANVAFEN.Service.Control.TimerControl.ChangeTaskState;
 using LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment;
 using LANVAFEN.Service.Dao;
 using LANVAFEN.Service.Model.Dao;
+using LANVAFEN.Service.ServerClient;
 using System;
 using System.Linq;
 using Xunit;
@@ -26,6 +27,7 @@ namespace LANVAFEN.Tests
                                  + "UPDATE titration_value SET BeforeWaitTime=0, AfterWaitTime=0;"
                                  + "UPDATE liquid_volume SET SampleVolume=0.01, WashVolume=0.01, ClearVolume=0.01;");
             CameraSimulation.EndPoints = endPoints.Any() ? endPoints : new[] { 5 };
+            OptClient.Devices.Clear();
             DataCentre.InitBaseData(config, out _);
             return config;
         }
