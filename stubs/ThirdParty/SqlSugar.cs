@@ -92,7 +92,7 @@ namespace SqlSugar
 
         public SugarQueryable<T> Where(Expression<Func<T, bool>> predicate)
         {
-            var func = predicate.Compile();
+            var func = ((Expression<Func<T, bool>>)new NullSafe().Visit(predicate)).Compile();
             _steps.Add(rows => rows.Where(func));
             return this;
         }
@@ -140,6 +140,19 @@ namespace SqlSugar
         public bool Any() => ToList().Any();
         public bool Any(Expression<Func<T, bool>> predicate) => Where(predicate).Any();
         public int Count() => ToList().Count;
+    }
+
+    /// <summary>
+    /// A method called on a null column value gives its default, as NULL compares false in SQL.
+    /// </summary>
+    internal class NullSafe : ExpressionVisitor
+    {
+        protected override Expression VisitMethodCall(MethodCallExpression node)
+        {
+            var call = (MethodCallExpression)base.VisitMethodCall(node);
+            if (call.Object == null || call.Object.Type.IsValueType) return call;
+            return Expression.Condition(Expression.Equal(call.Object, Expression.Constant(null, call.Object.Type)), Expression.Default(call.Type), call);
+        }
     }
 
     public class SugarDeleteable<T> where T : class, new()

@@ -27,6 +27,8 @@ namespace LANVAFEN.Tests
             var over = new List<object>();
             Messager.Register("SampleResult", value => results.Add((Dictionary<string, string>)value));
             Messager.Register("TaskOver", value => over.Add(value));
+            // A finished single-point task has no type; the result queries must pass over it.
+            DataCentre._dataManager.Insert(new EquipmentTask { RouteType = "SP", Status = TaskState.Finished });
             var main = new MainController(config);
             var wave = main.GetWavekey();
             main.SendSampleToControl(new List<SampleDetail> { Cup("A1", "标定"), Cup("A2", "空白"), Cup("A3", "水样"), Cup("A4", "水样", 0.3) }, wave);
@@ -35,9 +37,9 @@ namespace LANVAFEN.Tests
 
             Assert.Equal(new[] { "A1", "A2", "A3", "A4" }, results.Select(item => item["LocalName"]));
             var tasks = Runs.Tasks(config);
-            Assert.Equal(new[] { 1.0, 0.8, 0.5, 0.7 }, tasks.Select(task => task.Amount));
+            Assert.Equal(new[] { 0.0, 1.0, 0.8, 0.5, 0.7 }, tasks.Select(task => task.Amount));
             // T = 0.125 / 1.0; A3: T * (0.8 - 0.5) * 8000 / 10 = 30; A4: 0.3 * T * 0.1 * 800 = 3, under 4 on the low level.
-            Assert.Equal(new[] { "0", "0", "30", "ND" }, tasks.Select(task => task.Udf1));
+            Assert.Equal(new[] { null, "0", "0", "30", "ND" }, tasks.Select(task => task.Udf1));
             Assert.NotEmpty(over);
             Assert.All(Runs.Free(config), Assert.True);
         }
