@@ -9,6 +9,7 @@ using Microsoft.Extensions.Logging;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace LANVAFEN.Service.ServerClient
 {
@@ -21,7 +22,7 @@ namespace LANVAFEN.Service.ServerClient
 
         public OptClient(ReadConfigUtil config) { }
 
-        public (string name, bool success) Open() => ("OptClient(stand-in)", true);
+        public (string name, bool success) Open() => ("OptClient(stand-in)", !Devices.Values.Any(device => device.Fail));
 
         public PortDevice Factory(string typeName) => Devices.GetOrAdd(typeName, name => new PortDevice(name));
     }
