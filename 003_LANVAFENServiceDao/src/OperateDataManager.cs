@@ -49,9 +49,9 @@ namespace LANVAFEN.Service.Dao
                 .OrderBy(item => item.CreateTime, OrderByType.Desc)
             .First();
             string waveKey = equipmentTask?.WaveKey;
-            // This second query does not filter by level or status, so every task of the chosen
-            // batch and type is returned, whatever its concentration.
-            var result = Db.Queryable<EquipmentTask>().Where(item => item.WaveKey.Equals(waveKey)).Where(item => item.TaskType.Equals(taskType)).ToList();
+            // This second query filters by level as GetTaskByWaveKey does, but not by status, so
+            // every task of the chosen batch, type and level is returned.
+            var result = Db.Queryable<EquipmentTask>().Where(item => item.WaveKey.Equals(waveKey)).Where(item => item.TaskType.Equals(taskType) && item.SampleConcentration.Equals(level)).ToList();
             if (result.Count < 1)
             {
                 return null;

@@ -28,8 +28,9 @@ namespace LANVAFEN.Tests
             return device;
         }
 
+        // The cups keep their default type, the ordinary sample.
         private static List<SampleDetail> Cups(params string[] nodes) =>
-            nodes.Select(node => new SampleDetail { NodeName = node, SampleType = "水样", SampleVolume = 10, Multiple = 1, Concentration = node == "A2" ? "高" : "低" }).ToList();
+            nodes.Select(node => new SampleDetail { NodeName = node, SampleVolume = 10, Multiple = 1, Concentration = node == "A2" ? "高" : "低" }).ToList();
 
         [Fact]
         public void WaveKey_NumbersTheDaysBatchesAndReusesUnfinishedOnes()
@@ -56,7 +57,7 @@ namespace LANVAFEN.Tests
             Assert.Equal((404, "A1 地址有在执行的任务，请勿重复下发任务！"), (refused.Code, refused.Message));
 
             Assert.True(main.CheckExistTask());
-            Assert.Equal(2, main.GetResidueTask().Count);
+            Assert.Equal(new[] { ("水样", "SY", 200), ("水样", "SY", 200) }, main.GetResidueTask().Select(task => (task.TaskType, task.RouteType, task.Priority)));
             Assert.Equal("A2", main.GetUpdateValue("W1", "High").Single().OriginLocalName);
             Assert.True(main.UpdateTaskState(new EquipmentTask { OriginLocalName = "A1", Result = 12.5, Amount = 3.3 }));
             Assert.Equal(12.5, main.GetTaskByUUID("W1", TaskState.New).First(task => task.OriginLocalName == "A1").Result);
@@ -152,6 +153,10 @@ namespace LANVAFEN.Tests
             Assert.True(x.AtOrigin);
             Assert.Equal(EquipmentEnum.手动, "Cage".GetEquipmentState().EquipmentState);
             Assert.True(main.zBackToPoint());
+            // A refused homing write makes the whole homing fail.
+            var t = Device("MotorT");
+            (t.AtOrigin, t.Fail) = (false, true);
+            Assert.False(main.StartEquipmentGoBackAsync().Result);
 
             var area = manual.GetAreaInfo().First();
             area.LocationX = 41;
@@ -208,10 +213,11 @@ namespace LANVAFEN.Tests
             Assert.Equal(1234, setting.GetData<LiquidTotal>()[0].Total);
             Assert.Equal(new[] { "Dissolve", "Preheat" }, setting.GetData<PID>().Select(pid => pid.TypeName));
 
-            foreach (var (type, amount) in new[] { ("空白", 9.8), ("空白", 10.0), ("标定", 10.2), ("标定", 10.4) })
-                DataCentre._dataManager.Insert(new EquipmentTask { WaveKey = "W2", TaskType = type, SampleConcentration = "Low", Amount = amount, Status = TaskState.Finished });
+            foreach (var (type, level, amount) in new[] { ("空白", "Low", 9.8), ("空白", "Low", 10.0), ("标定", "Low", 10.2), ("标定", "Low", 10.4), ("空白", "High", 20.0), ("标定", "High", 5.0) })
+                DataCentre._dataManager.Insert(new EquipmentTask { WaveKey = "W2", TaskType = type, SampleConcentration = level, Amount = amount, Status = TaskState.Finished });
             Assert.Equal(9.9, setting.GetBlankCalibrationValue("W2", "Low", "空白"));
-            Assert.Equal(10.3, setting.GetBlankCalibrationValue("W2", "Low", "标定"));
+            // W3 has none of its own: it takes W2's of its level only.
+            Assert.Equal((9.9, 10.3), (setting.GetBlankCalibrationValue("W3", "Low", "空白"), setting.GetBlankCalibrationValue("W3", "Low", "标定")));
         }
 
         [Fact]
@@ -247,7 +253,9 @@ namespace LANVAFEN.Tests
             // 0.5 ml at once counts as 5 drops; 7 more reach the end point at 12.
             Assert.Equal(7, messages.Count(key => key == "DropValue") - 1);
             Assert.Equal(new[] { "SampleResult", "DropEnd", "DropEndWindows" }, messages.Where(key => key != "DropValue"));
-            Assert.Equal(2000 - 1.2, DataCentre._dataManager.Query<LiquidTotal>().Single(total => total.LiquidName == "FAS").Total, 6);
+            // The high level's titrant is FAS2.
+            var totals = DataCentre._dataManager.Query<LiquidTotal>().ToDictionary(total => total.LiquidName, total => total.Total);
+            Assert.Equal((2000, 2000 - 1.2), (totals["FAS"], Math.Round(totals["FAS2"], 6)));
         }
     }
 }

@@ -199,16 +199,14 @@ namespace LANVAFEN.Service.Control.ServiceController
             _dataManager.Update(cageStatus);
             
             var dissolvePortArgs = new PortArgs { TypeName = "Dissolve", ReadWay = "OriginalPosition", WriteWay = WriteWay.None };
-            // The parentheses make a successful Dissolve write set the result to true even if
-            // earlier steps failed; the read is only attempted while the result is still true.
-            res = (res&& (bool)DataCentre.GetClient.Factory("Dissolve").Read(dissolvePortArgs)) || DataCentre.GetClient.Factory("Dissolve").Write(dissolvePortArgs);
+            // Dissolve is homed whatever the earlier steps gave, and an earlier failure is kept.
+            res = ((bool)DataCentre.GetClient.Factory("Dissolve").Read(dissolvePortArgs) || DataCentre.GetClient.Factory("Dissolve").Write(dissolvePortArgs)) && res;
             DataCentre.UpdateMotorPoint("Dissolve");
             var dissolveStatus = _dataManager.GetEquipmentStatusByName("DissolvePosition");
             dissolveStatus.EquipmentState = EquipmentEnum.StateProgressbar;
             _dataManager.Update(dissolveStatus);
-            // The result is overwritten here, so the value returned reflects only whether the drip
-            // nozzle stopped, not the homing steps above.
-            res = DataCentre.GetStorageContent.Factory("DripNozzle").Stop(null);
+            // The drip nozzle is stopped in any case; the result is false if any step failed.
+            res = DataCentre.GetStorageContent.Factory("DripNozzle").Stop(null) && res;
             return res;
         }
 ///<summary>

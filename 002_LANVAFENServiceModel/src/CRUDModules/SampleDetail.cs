@@ -125,9 +125,9 @@ namespace LANVAFEN.Service.Model.Control
         /// </summary>
         public SampleDetail()
         {
-            // The default type is the literal "样品", so a new detail counts as an ordinary sample
-            // unless changed.
-            SampleType = "样品";
+            // The default type is "水样", so a new detail counts as an ordinary sample unless
+            // changed.
+            SampleType = "水样";
             QuickTitration = false;
             // Set in code because DefaultValue is only metadata and does not assign the property.
             TaskStatus = DetailState.New;

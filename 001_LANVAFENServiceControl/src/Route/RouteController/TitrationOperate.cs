@@ -296,7 +296,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             }
 
             //累计体积
-            var liquid = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
+            var liquid = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(data.Task.SampleConcentration == "High" ? "FAS2" : OpName)).First();
             liquid.Total -= data.Task.Amount;
             result = result && DataCentre._dataManager.Update(liquid) > 0;
 
