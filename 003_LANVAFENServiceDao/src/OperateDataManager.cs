@@ -38,14 +38,10 @@ namespace LANVAFEN.Service.Dao
         /// <returns></returns>
         public List<EquipmentTask> GetLastOtherTaskByWaveKey(string taskType, string level)
         {
-            // Picks one finished (外排) batch for this type and level; only its WaveKey is used, and
-            // if none matches it becomes null before the second query runs.
+            // Picks the batch of the newest finished (外排) task for this type and level; only its
+            // WaveKey is used, and if none matches it becomes null before the second query runs.
             EquipmentTask equipmentTask = Db.Queryable<EquipmentTask>()
                 .Where(item => item.TaskType.Equals(taskType) && item.Status.Equals(TaskState.外排) && item.SampleConcentration.Equals(level))
-                .GroupBy(item => new
-                {
-                    item.WaveKey,
-                })
                 .OrderBy(item => item.CreateTime, OrderByType.Desc)
             .First();
             string waveKey = equipmentTask?.WaveKey;

@@ -73,7 +73,7 @@ namespace LANVAFEN.Service.Dao
                       .OrderBy(it => it.Priority, OrderByType.Desc)
                       .Where(it => it.RouteType.Equals("SY"))
                       .Where(it => it.RouteId.Equals(1))
-                      .Where("NOT EXISTS(SELECT * FROM equipment_task WHERE Status != '4' and RouteID = '5' or RouteID = '6' AND RouteType = 'BD')")
+                      .Where("NOT EXISTS(SELECT * FROM equipment_task WHERE Status != '4' and (RouteID = '5' or RouteID = '6') AND RouteType = 'BD')")
                       .Where(it => it.Status.Equals(TaskState.New))
                                     .Any();
         }

@@ -74,6 +74,9 @@ namespace LANVAFEN.Tests
             var task = Runs.Tasks(config).Single();
             Assert.Equal((5, "L1"), (task.RouteId, task.To));
             Assert.Contains(OptClient.Devices["FAS"].Written, args => args.WriteWay == WriteWay.TitrationCmd);
+            // Each line's stock gives one clean volume: FAS for the low line, FAS2 for the high.
+            var totals = DataCentre._dataManager.Query<LiquidTotal>().ToDictionary(total => total.LiquidName, total => total.Total);
+            Assert.Equal((1999.99, 1999.99), (System.Math.Round(totals["FAS"], 6), System.Math.Round(totals["FAS2"], 6)));
             Assert.All(Runs.Free(config), Assert.True);
         }
 

@@ -141,6 +141,7 @@ namespace LANVAFEN.Tests
             Assert.Equal(0, DataCentre.GetMotor.Single(motor => motor.EquipmentName == "MotorX").FinalPoint);
             Assert.True(manual.MotorGoBackAsync("MotorX").Result);
             Assert.False(manual.MotorGoBackAsync("MotorQ").Result);
+            Assert.False(manual.ManualMove("MotorQ", 1).Result);
             Assert.True(manual.MotorStop("MotorY").Result);
             Assert.True(manual.CageManualOperate(WriteWay._1自动).Result);
             Assert.True(manual.ManiManual(WriteWay._0手动).Result);
@@ -157,6 +158,13 @@ namespace LANVAFEN.Tests
             var t = Device("MotorT");
             (t.AtOrigin, t.Fail) = (false, true);
             Assert.False(main.StartEquipmentGoBackAsync().Result);
+            // A refused Z keeps X where it is, and the homing fails.
+            (t.AtOrigin, t.Fail) = (true, false);
+            var z = Device("MotorZ");
+            (z.AtOrigin, z.Fail, x.AtOrigin) = (false, true, false);
+            Assert.False(manual.MotorGoBackAsync("MotorX").Result);
+            Assert.False(main.StartEquipmentGoBackAsync().Result);
+            Assert.False(x.AtOrigin);
 
             var area = manual.GetAreaInfo().First();
             area.LocationX = 41;
@@ -218,6 +226,10 @@ namespace LANVAFEN.Tests
             Assert.Equal(9.9, setting.GetBlankCalibrationValue("W2", "Low", "空白"));
             // W3 has none of its own: it takes W2's of its level only.
             Assert.Equal((9.9, 10.3), (setting.GetBlankCalibrationValue("W3", "Low", "空白"), setting.GetBlankCalibrationValue("W3", "Low", "标定")));
+            // Over the maximum volume 25 and spread over 0.8: the high ones go, then 8.8.
+            foreach (var amount in new[] { 8.8, 9.8, 10.0, 25.02, 25.04, 25.06, 25.08 })
+                DataCentre._dataManager.Insert(new EquipmentTask { WaveKey = "W4", TaskType = "空白", SampleConcentration = "Low", Amount = amount, Status = TaskState.Finished });
+            Assert.Equal(9.9, setting.GetBlankCalibrationValue("W4", "Low", "空白"));
         }
 
         [Fact]

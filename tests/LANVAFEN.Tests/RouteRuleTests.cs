@@ -1,7 +1,12 @@
 using LANVAFEN.Service.Common.Calculate;
 using LANVAFEN.Service.Control;
+using LANVAFEN.Service.Control.Route.RouteController;
+using LANVAFEN.Service.Control.ServiceController;
+using LANVAFEN.Service.Control.TimerControl.ChangeTaskState;
 using LANVAFEN.Service.Dao;
+using LANVAFEN.Service.Model.Control;
 using LANVAFEN.Service.Model.Dao;
+using LANVAFEN.Service.ServerClient;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
@@ -71,6 +76,40 @@ namespace LANVAFEN.Tests
                 item => Assert.Equal((5, 16, "CA_Rise"), (item.RouteId, item.RouteStepId, item.RouteStep)));
         }
 
+        [Fact]
+        public void Steps_FailWhileAnAxisCannotHome()
+        {
+            var config = Runs.Start();
+            var z = OptClient.Devices.GetOrAdd("MotorZ", name => new PortDevice(name));
+            var dissolve = OptClient.Devices.GetOrAdd("Dissolve", name => new PortDevice(name));
+            (z.AtOrigin, z.Fail) = (false, true);
+            var data = new EquipmentTask { RouteType = "SY", RouteStep = "Clear_In" }.GetDataArgs();
+            var cooling = new SampleCoolingOperate();
+
+            Assert.False(cooling.Operate(config, data) || cooling.Operate(config, data));
+            Assert.False(new DissolveMoveOperate().Operate(config, data));
+            Assert.Empty(dissolve.Written);
+            z.Fail = false;
+            Assert.True(new DissolveMoveOperate().Operate(config, data));
+        }
+
+        [Fact]
+        public void SampleAdmission_WaitsOnlyForAnUnfinishedCalibrationInCooling()
+        {
+            var config = Runs.Start();
+            var calibration = new EquipmentTask { WaveKey = "W0", RouteType = "BD", RouteId = 6, RouteStepId = 8, TaskType = "标定", Status = TaskState.Doing };
+            DataCentre._dataManager.Insert(calibration);
+            new MainController(config).SendSampleToControl(new List<SampleDetail> { new SampleDetail { NodeName = "A1", SampleVolume = 10, Multiple = 1, Concentration = "低" } }, "W1");
+            var admit = new ChangeStateFactory(config).Get("Sample");
+
+            admit.ChangeEquipmentTaskStateEvent();
+            Assert.Equal(TaskState.New, Runs.Tasks(config).Last().Status);
+            // Stopped by the user, it no longer holds the samples.
+            TestDatabase.Execute("UPDATE equipment_task SET Status=4 WHERE RouteType='BD'");
+            admit.ChangeEquipmentTaskStateEvent();
+            Assert.Equal(TaskState.Doing, Runs.Tasks(config).Last().Status);
+        }
+
         private static List<EquipmentTask> Volumes(params double[] amounts) => amounts.Select(amount => new EquipmentTask { Amount = amount }).ToList();
 
         [Fact]
@@ -85,6 +124,9 @@ namespace LANVAFEN.Tests
             SampleCalculate.tempCount = 0;
             SampleCalculate.GeBlankTaskResult(null, 25, out var none);
             Assert.Equal((10.1, 10.1, 0, 0), (withoutMax, withoutLow, single, none));
+            SampleCalculate.tempCount = 0;
+            SampleCalculate.GeBlankTaskResult(Volumes(8.8, 9.8, 10.0, 25.02, 25.04, 25.06, 25.08), 25, out var many);
+            Assert.Equal(9.9, many);
         }
 
         [Fact]

@@ -150,10 +150,11 @@ namespace LANVAFEN.Service.Control.ServiceController
             
             portArgs.TypeName = "MotorZ";
             // Z is homed first and on its own, before the other axes move; it is written only when
-            // the origin read reports it is not already there.
-            if (!(bool)DataCentre.GetClient.Factory("MotorZ").Read(portArgs))
+            // the origin read reports it is not already there. If Z fails, the other axes stay.
+            var zHomed = (bool)DataCentre.GetClient.Factory("MotorZ").Read(portArgs);
+            if (!zHomed)
             {
-                DataCentre.GetClient.Factory("MotorZ").Write(portArgs);
+                zHomed = DataCentre.GetClient.Factory("MotorZ").Write(portArgs);
                
             }
             DataCentre.UpdateMotorPoint(portArgs.TypeName);
@@ -170,7 +171,7 @@ namespace LANVAFEN.Service.Control.ServiceController
                 SetSpeed(speed4);
             }
             string[] gobackPoint = new string[] { "MotorX", "MotorY", "MotorT" };
-            bool res = true;
+            bool res = zHomed;
             foreach (var item in gobackPoint)
             {
                 // Once a result is false, the && skips the remaining reads and writes, but
@@ -339,11 +340,10 @@ namespace LANVAFEN.Service.Control.ServiceController
                 }
                 return res;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // The original exception is discarded, so callers get no message or stack trace
-                // from the export.
-                throw new Exception();//导出过程中出现异常
+                // The original exception is kept as the inner exception.
+                throw new Exception("导出过程中出现异常", ex);//导出过程中出现异常
             }
         }
         /// <summary>
@@ -385,14 +385,13 @@ namespace LANVAFEN.Service.Control.ServiceController
             _dataManager.Insert(dbTasks);
             ResponseData success = new ResponseData();
             ResponseData error = new ResponseData();
-            // When at least one node succeeds, only the success message is returned and failures
-            // are not reported; an empty input gives an empty list.
+            // The success message comes first, then the refused nodes; an empty input gives an
+            // empty list.
             if (successTask.Length > 0)
             {
                 success.Code = 200;
                 success.Message = successTask.ToString() + "任务下发成功！";
                 revetTask.Add(success);
-                return revetTask;
             }
             if (failTask.Length > 0)
             {
@@ -431,10 +430,9 @@ namespace LANVAFEN.Service.Control.ServiceController
             if (_dataManager.GetResidueWashTask().Any())
                 return false;
             var Task = CreateTask.NewWashTask(detailName);
-            // WaveKey is assigned before the null check, so a null task would throw here rather
-            // than return false.
-            Task.WaveKey = waveKey;
+            // With no wash route there is no task, and false is returned.
             if (Task == null) return false;
+            Task.WaveKey = waveKey;
             return _dataManager.Insert(Task) > 0;
         }
 

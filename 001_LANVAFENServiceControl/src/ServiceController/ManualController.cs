@@ -113,7 +113,7 @@ namespace LANVAFEN.Service.Control.ServiceController
             {
                 "样品" => "SampleFan",
                 "消解" => "DissolveFan",
-                _ => throw new ArgumentNullException(Name.ToString()),
+                _ => throw new ArgumentNullException(Name?.ToString()),
             };
             // Name is matched against string patterns, so a null Name or a non-string object ends
             // up in the throwing branch.
@@ -131,7 +131,7 @@ namespace LANVAFEN.Service.Control.ServiceController
             {
                 "样品" => "SampleFan",
                 "消解" => "DissolveFan",
-                _ => throw new ArgumentNullException(Name.ToString()),
+                _ => throw new ArgumentNullException(Name?.ToString()),
             };
             return DataCentre.GetStorageContent.Factory(optionName).Stop(default);
         }
@@ -149,7 +149,7 @@ namespace LANVAFEN.Service.Control.ServiceController
             {
                 "消解" => "LiquidStir",
                 "滴定" => "TitrationStir",
-                _ => throw new ArgumentNullException(Name.ToString()),
+                _ => throw new ArgumentNullException(Name?.ToString()),
             };
             return DataCentre.GetStorageContent.Factory(optionName).Start(default);
         }
@@ -165,7 +165,7 @@ namespace LANVAFEN.Service.Control.ServiceController
             {
                 "消解" => "LiquidStir",
                 "滴定" => "TitrationStir",
-                _ => throw new ArgumentNullException(Name.ToString()),
+                _ => throw new ArgumentNullException(Name?.ToString()),
             };
             return DataCentre.GetStorageContent.Factory(optionName).Stop(default);
         }
@@ -183,15 +183,15 @@ namespace LANVAFEN.Service.Control.ServiceController
             {
                 bool result = true;
                 // The Timer output is pulsed for two seconds before the valve opens. Because of
-                // the && chain, a failure at any step skips every later step.
+                // the && chain, a failed step skips the later starts; the stops are always sent.
                 result = result && DataCentre.GetStorageContent.Factory("Timer").Start(null);
                 Thread.Sleep(2000);
-                result = result && DataCentre.GetStorageContent.Factory("Timer").Stop(null);
+                result = DataCentre.GetStorageContent.Factory("Timer").Stop(null) && result;
                 result = result && DataCentre.GetStorageContent.Factory(name).Start(waterName);
                 // The valve stays open for second × 1000 ms, so 3 gives 3000 ms. This blocks a
                 // pool thread for the whole time.
                 Thread.Sleep(Convert.ToInt32(1000 * second));
-                result = result && DataCentre.GetStorageContent.Factory(name).Stop(waterName);
+                result = DataCentre.GetStorageContent.Factory(name).Stop(waterName) && result;
                 return result;
             });
             return res;
@@ -256,6 +256,7 @@ namespace LANVAFEN.Service.Control.ServiceController
         public async Task<bool> ManualMove(string name, double value)
         {
             var motor = DataCentre.GetMotor.FirstOrDefault(item => item.EquipmentName.Equals(name));
+            if (motor == null) return false;
             // The distance in units is scaled into device steps. For example, value 2.5 with
             // ConvertRatio 400 gives 1000.
             double convertValue = motor.ConvertRatio;
@@ -291,8 +292,8 @@ namespace LANVAFEN.Service.Control.ServiceController
                 TypeName = name,
                 Distance = Convert.ToInt32(Math.Round(motor.FinalPoint * motor.ConvertRatio)),
             };
-            // Before X or Y goes home, Z is sent back first. The result of that Z write is not
-            // checked.
+            // Before X or Y goes home, Z is sent back first. If that Z write fails, X or Y is not
+            // moved and false is returned.
             if (name == "MotorX" || name == "MotorY")
             {
                 var portArg = new PortArgs()
@@ -302,6 +303,7 @@ namespace LANVAFEN.Service.Control.ServiceController
                     Distance = DataCentre.MotorFinal("MotorZ"),
                 };
                 bool res1 = DataCentre.GetClient.Factory("MotorZ").Write(portArg);
+                if (!res1) return false;
             }
             bool res = await Task.Factory.StartNew(() => DataCentre.GetClient.Factory(name).Write(portArgs));
             // The position is reset only on success, but the motor record is saved in either case.

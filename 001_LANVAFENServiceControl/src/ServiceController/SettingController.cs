@@ -119,17 +119,17 @@ namespace LANVAFEN.Service.Control.ServiceController
         }
 
         /// <summary>
-        /// This buffer holds one result for each recursion level. Only temp[0] is returned, and
-        /// deeper levels write the later slots.
+        /// This buffer holds one result for each recursion level. Only temp[0] is returned; the
+        /// deepest level writes it first, and the levels above write the later slots.
         /// </summary>
         double[] temp = new double[50];
         int tempCount = 0;
 
         public void GetBlankTaskResult(string type, List<EquipmentTask> noneTasks, double maxVolume, out double blankValue)
         {
-            // With more than one task, the maximum is dropped while it reaches maxVolume. For
-            // "空白", the minimum is dropped while the spread is over 0.8. The recursion keeps going
-            // until those rules stop applying.
+            // With more than one task, the maximum is dropped while it reaches maxVolume. After
+            // that, for "空白", the minimum is dropped while the spread is over 0.8. Each level
+            // recurses once, so the recursion keeps going until neither rule applies.
             if (noneTasks?.Count > 1)
             {
                 double noneMaxValue = noneTasks.Max(item => item.Amount);
@@ -139,7 +139,7 @@ namespace LANVAFEN.Service.Control.ServiceController
                 {
                     GetBlankTaskResult(type, noneTasks.Where(item => !(item.Amount == noneMaxValue)).ToList(), maxVolume, out blankValue);
                 }
-                if (type == "空白" && (noneMaxValue - noneMinValue) > 0.8)
+                else if (type == "空白" && (noneMaxValue - noneMinValue) > 0.8)
                 {
                     GetBlankTaskResult(type, noneTasks.Where(item => !(item.Amount == noneMinValue)).ToList(), maxVolume, out blankValue);
                 }

@@ -131,10 +131,9 @@ namespace LANVAFEN.Service.Model.Control
             QuickTitration = false;
             // Set in code because DefaultValue is only metadata and does not assign the property.
             TaskStatus = DetailState.New;
-            // The format uses month, day, minute, second with no hour, so two details made in the
-            // same minute and second of another hour on one day get the same text, e.g. 03:12:05
-            // and 04:12:05 on March 7 both give "03071205".
-            Detail = DateTime.Now.ToString("MMddmmss");
+            // The format uses month, day, hour, minute and second, e.g. 03:12:05 on March 7 gives
+            // "0307031205".
+            Detail = DateTime.Now.ToString("MMddHHmmss");
         }
     }
 }

@@ -27,7 +27,7 @@ namespace LANVAFEN.Service.Common.Calculate
                 {
                     GeBlankTaskResult(noneTasks.Where(item => !(item.Amount == noneMaxValue)).ToList(), maxVolume, out blankValue);
                 }
-                if ((noneMaxValue - noneMinValue) > 0.8)
+                else if ((noneMaxValue - noneMinValue) > 0.8)
                 {
                     GeBlankTaskResult(noneTasks.Where(item => !(item.Amount == noneMinValue)).ToList(), maxVolume, out blankValue);
                 }

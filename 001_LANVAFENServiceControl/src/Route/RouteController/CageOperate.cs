@@ -31,20 +31,19 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     if (cageState.EquipmentState.Equals(EquipmentEnum.手动))
                     {
                         var way = WriteWay._1自动;
-                        // The state is changed before the write and saved regardless of the write
-                        // result.
-                        cageState.EquipmentState = EquipmentEnum.自动;
+                        // The state changes only when the write succeeds.
                         var _ = CageWriteOperate(way);
                         res = data.Client.Factory(OpName).Write(_);
+                        if (res) cageState.EquipmentState = EquipmentEnum.自动;
                     }
                     break;
                 case "CA_Rise":
                     if (cageState.EquipmentState.Equals(EquipmentEnum.自动))
                     {
                         var way = WriteWay._0手动;
-                        cageState.EquipmentState = EquipmentEnum.手动;
                         var _ = CageWriteOperate(way);
                         res = data.Client.Factory(OpName).Write(_);
+                        if (res) cageState.EquipmentState = EquipmentEnum.手动;
 
                         // Blocks the workflow thread for CoolingPipeWatingTime seconds after
                         // raising; for example 2.5 waits 2500 ms.

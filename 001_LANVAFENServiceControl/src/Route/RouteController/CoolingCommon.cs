@@ -25,9 +25,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             if (coolingSetting.CoolingState.Equals("Start"))
             {
                 var intervalTime = DateTime.Now - coolingSetting.LastTryTime;
-                // Minutes are built from hours, minutes and seconds but ignore days. For example,
-                // 1 h 30 min 30 s gives 90.5.
-                double time = (intervalTime.Hours * 60) + intervalTime.Minutes + (intervalTime.Seconds) / 60.0;
+                // Minutes are built from days, hours, minutes and seconds. For example, 1 h 30 min
+                // 30 s gives 90.5.
+                double time = (intervalTime.Days * 24 * 60) + (intervalTime.Hours * 60) + intervalTime.Minutes + (intervalTime.Seconds) / 60.0;
                 // Until the time is up the fan keeps running and the call returns false, so the
                 // caller is expected to poll.
                 if (time < coolingSetting.CoolingTime) return false;

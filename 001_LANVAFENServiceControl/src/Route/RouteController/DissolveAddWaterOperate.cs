@@ -52,7 +52,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
             var result = DataCentre.GetStorageContent.Factory(OpName).Start(localtion);
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * volume)));
-            result = result && DataCentre.GetStorageContent.Factory(OpName).Stop(localtion);
+            result = DataCentre.GetStorageContent.Factory(OpName).Stop(localtion) && result;
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             total.Total -= 45;
             result = result && DataCentre._dataManager.Update(total) > 0;
@@ -81,7 +81,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             DataCentre.GetStorageContent.Factory(OpName).Stop(localtion);
             var result = DataCentre.GetStorageContent.Factory(OpName).Start(localtion);
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * _liquid.SampleVolume * 0.4)));
-            result = result && DataCentre.GetStorageContent.Factory(OpName).Stop(localtion);
+            result = DataCentre.GetStorageContent.Factory(OpName).Stop(localtion) && result;
 
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             total.Total -= 45;
@@ -100,7 +100,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             DataCentre.GetStorageContent.Factory("Timer").Stop();
             var result = DataCentre.GetStorageContent.Factory(OpName).Start(localtion);
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * _liquid.SampleVolume * 0.5)));
-            result = result && DataCentre.GetStorageContent.Factory(OpName).Stop(localtion);
+            result = DataCentre.GetStorageContent.Factory(OpName).Stop(localtion) && result;
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             total.Total -= 45;
             result = result && DataCentre._dataManager.Update(total) > 0;

@@ -28,6 +28,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 TypeName = OpName,
                 Distance = -DataCentre.GetConfig.GetPositionDistance(OpName),
             };
+            var homed = true;
             
             switch (data.Task.RouteStep)
             {
@@ -42,12 +43,11 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     speed2.Speed = 6;
                     this.SetSpeed(speed2);
                     List<string> list = new List<string> { "MotorZ", "MotorX", "MotorY" };
-                    // The async lambdas are not awaited by ForEach, so the homing calls and the
-                    // speed restore below are not guaranteed to run in Z, X, Y order or to finish
-                    // before the restore.
-                    list.ForEach(async item =>
+                    // The axes home in Z, X, Y order before the restore; once one fails the later
+                    // ones are not moved, and an exception fails the step.
+                    list.ForEach(item =>
                     {
-                        var res = await this.XYZGoBack(item);
+                        homed = homed && this.XYZGoBack(item).GetAwaiter().GetResult();
                     });
                     var speed3 = config.GetSpeed[0];
                     this.SetSpeed(speed3);
@@ -68,9 +68,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     speed6.Speed = 6;
                     this.SetSpeed(speed6);
                     List<string> list1 = new List<string> { "MotorZ", "MotorX", "MotorY" };
-                    list1.ForEach(async item =>
+                    list1.ForEach(item =>
                     {
-                        var res = await this.XYZGoBack(item);
+                        homed = homed && this.XYZGoBack(item).GetAwaiter().GetResult();
                     });
                     var speed7 = config.GetSpeed[0];
                     this.SetSpeed(speed7);
@@ -87,7 +87,8 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     throw new ArgumentNullException(data.Task.RouteStep);
             }
 
-            var result = data.Client.Factory(OpName).Write(portArgs);
+            // The block is not moved while an axis failed to home.
+            var result = homed && data.Client.Factory(OpName).Write(portArgs);
             data.DataManager.Update(dissolveState);
             return result;
         }

@@ -44,7 +44,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
             var result = DataCentre.GetStorageContent.Factory(OpName).Start();
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * volume)));
-            result = result && DataCentre.GetStorageContent.Factory(OpName).Stop();
+            result = DataCentre.GetStorageContent.Factory(OpName).Stop() && result;
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             total.Total -= 5;
             result &= DataCentre._dataManager.Update(total) > 0;
@@ -55,7 +55,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         {
             var result = DataCentre.GetStorageContent.Factory(OpName).Start();
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(_liquid.SampleVolume*1000)));
-            result = result && DataCentre.GetStorageContent.Factory(OpName).Stop();
+            result = DataCentre.GetStorageContent.Factory(OpName).Stop() && result;
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             total.Total -= 2;
             result &= DataCentre._dataManager.Update(total) > 0;

@@ -28,7 +28,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
         private bool WashLiquid()
         {
-            var result = false;
+            var result = true;
             var liquids = new[] { "PotassiumDichromate_Low", "PotassiumDichromate_High" };
             foreach (var opt in liquids)
             {
@@ -47,11 +47,12 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                         .FirstOrDefault(oo => oo.Name.Equals("PotassiumDichromate")).HighValue,
                     _ => throw new ArgumentNullException(_task.TaskType),
                 };
-                result = DataCentre.GetPumpContent.Factory(opt).LiquidOperation("In", Convert.ToInt64(Math.Round((volume / dropVolume) * 20000 * -1)));
-                result = result && DataCentre.GetPumpContent.Factory(opt).LiquidOperation("Out", Convert.ToInt64(Math.Round((volume / dropVolume) * 20000)));
+                // Each line is washed in turn; a failure of either line fails the wash.
+                var passed = DataCentre.GetPumpContent.Factory(opt).LiquidOperation("In", Convert.ToInt64(Math.Round((volume / dropVolume) * 20000 * -1)));
+                passed = passed && DataCentre.GetPumpContent.Factory(opt).LiquidOperation("Out", Convert.ToInt64(Math.Round((volume / dropVolume) * 20000)));
                 var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(opt)).First();
                 total.Total -= 5;
-                result = result && DataCentre._dataManager.Update(total) > 0;
+                result = passed && DataCentre._dataManager.Update(total) > 0 && result;
             }
             return result;
         }
@@ -61,10 +62,11 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             GetOpName();
             DataCentre.GetPumpContent.Factory(_opName).GoBackOriginalPosition("In");
             var result = DataCentre.GetPumpContent.Factory(_opName).ArriveEndPoint();
+            // Nothing is dispensed unless the pump reached its end point and drew the liquid in.
             if (result)
-                DataCentre.GetPumpContent.Factory(_opName).LiquidOperation("In", Convert.ToInt64(Math.Round((_liquid.SampleVolume / _dropAmount) * 20000 * -1)));
+                result = DataCentre.GetPumpContent.Factory(_opName).LiquidOperation("In", Convert.ToInt64(Math.Round((_liquid.SampleVolume / _dropAmount) * 20000 * -1)));
 
-            result = DataCentre.GetPumpContent.Factory(_opName).LiquidOperation("Out", Convert.ToInt64(Math.Round((_liquid.SampleVolume / _dropAmount) * 20000)));
+            result = result && DataCentre.GetPumpContent.Factory(_opName).LiquidOperation("Out", Convert.ToInt64(Math.Round((_liquid.SampleVolume / _dropAmount) * 20000)));
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(_opName)).First();
             total.Total -= 5;
             result = result && DataCentre._dataManager.Update(total) > 0;

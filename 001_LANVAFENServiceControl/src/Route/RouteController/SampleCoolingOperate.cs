@@ -27,9 +27,12 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 "MotorZ", "MotorX","MotorY"
             };
 
-            lsitMotorNode.ForEach(async item =>
+            // Z, X, Y home in turn; once one fails the later ones are not moved, and an exception
+            // fails the step.
+            var homed = true;
+            lsitMotorNode.ForEach(item =>
             {
-                var res = await XYZGoBack(item);
+                homed = homed && XYZGoBack(item).GetAwaiter().GetResult();
 
             });
 
@@ -39,7 +42,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             item2 = config.GetSpeed[1];
             SetSpeed(item2);
 
-            return CoolingCommon.CoolingTimeCalculate(EquipmentName, data.DataManager);
+            return homed && CoolingCommon.CoolingTimeCalculate(EquipmentName, data.DataManager);
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             // The volume value is used as seconds of pump time; for example 1.25 runs the pump for
             // 1250 ms.
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * second)));
-            res = res && DataCentre.GetStorageContent.Factory(OpName).Stop(null);
+            res = DataCentre.GetStorageContent.Factory(OpName).Stop(null) && res;
 
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             // Stock drops by a fixed 5 per wash, whatever volume is dosed; First throws if no
@@ -97,7 +97,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         {
             bool res = DataCentre.GetStorageContent.Factory(OpName).Start(null);
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * _liquid.SampleVolume)));
-            res = res && DataCentre.GetStorageContent.Factory(OpName).Stop(null);
+            res = DataCentre.GetStorageContent.Factory(OpName).Stop(null) && res;
 
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             // A normal addition deducts a fixed 0.2 from stock.

@@ -162,13 +162,13 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
                 //累计体积
                 var liquidname = OpName;
-                if (data.Task.SampleConcentration == "High")
+                if (concentration == "High")
                 {
                     liquidname = "FAS2";
                 }
                 var liquid = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(liquidname)).First();
-                // Stock is reduced once per concentration pass, so a wash deducts the volume twice
-                // in total.
+                // Each concentration pass reduces the stock of its own line, FAS for Low and FAS2
+                // for High.
                 liquid.Total -= washVolum;
                 res = res && DataCentre._dataManager.Update(liquid) > 0;
             }
@@ -213,7 +213,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     // before the result is computed.
                     StartDropLiquid(ref task);
                     data.Task = task;
-                    CalculateResult(task);
+                    result = CalculateResult(task);
                 }
                 else result = titarteStir.StartStir;
             }
@@ -225,9 +225,10 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 liquidname = "FAS2";
             }
             var liquid = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(liquidname)).First();
-            // Deducts only the volume actually titrated in this run.
+            // Deducts only the volume actually titrated in this run, whether or not the result was
+            // saved.
             liquid.Total -= data.Task.Amount;
-            result = result && DataCentre._dataManager.Update(liquid) > 0;
+            result = DataCentre._dataManager.Update(liquid) > 0 && result;
 
             Messager.Send("DropEnd", null);
             return result;
@@ -290,7 +291,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     AdjustCamera(task.SampleConcentration);
                     StartDropLiquid(ref task);
                     data.Task = task;
-                    CalculateResult(task);
+                    result = CalculateResult(task);
                 }
                 else result = titarteStir.StartStir;
             }
@@ -298,7 +299,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             //累计体积
             var liquid = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(data.Task.SampleConcentration == "High" ? "FAS2" : OpName)).First();
             liquid.Total -= data.Task.Amount;
-            result = result && DataCentre._dataManager.Update(liquid) > 0;
+            result = DataCentre._dataManager.Update(liquid) > 0 && result;
 
             Messager.Send("DropEnd", null);
             Messager.Send("DropEndWindows", null);
@@ -429,9 +430,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     sw.Stop();
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                throw new Exception(ex.Message);
+                throw;
             }
         }
 
@@ -535,8 +536,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 return true;
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                logger.LogError(ex.ToString());
                 return false;
             }
         }

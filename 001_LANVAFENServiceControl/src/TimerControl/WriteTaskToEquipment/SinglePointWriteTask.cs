@@ -28,10 +28,10 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
 
         public override void WriteTaskToEquipmentEvent()
         {
-            // The query runs twice, so the task dispatched can differ from the one checked, or be
-            // null if the first was taken in between.
-            if (GetWashNewTask(1) == null) return;
-            OperateController.OperateControllerContent(GetWashNewTask(1));
+            // The task checked is the task dispatched.
+            var task = GetWashNewTask(1);
+            if (task == null) return;
+            OperateController.OperateControllerContent(task);
         }
     }
 }
