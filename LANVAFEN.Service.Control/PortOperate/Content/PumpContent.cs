@@ -15,7 +15,7 @@ public class PumpContent
     public PumpContent(OptClient client)
     {
 	_pumpContents = new ConcurrentDictionary<string, PortOperateImp>();
-	_pumpContents.TryAdd("PotassiumDichromate_Low", new PotassiumDichromateLowOperatep(client));
+	_pumpContents.TryAdd("PotassiumDichromate_Low", new PotassiumDichromateLowOperate(client));
 	_pumpContents.TryAdd("PotassiumDichromate_High", new PotassiumDichromateHighOperate(client));
 	_pumpContents.TryAdd("FAS_Low", new FasLowOperate(client));
 	_pumpContents.TryAdd("FAS_High", new FasHighOperate(client));

@@ -6,12 +6,12 @@ namespace LANVAFEN.Service.Control.PortOperate
     /// <summary>
     /// 低浓度重铬酸钾管
     /// </summary>
-    class PotassiumDichromateLowOperatep : PortOperateImp
+    class PotassiumDichromateLowOperate : PortOperateImp
     {
         /// <summary>
         /// Channel key "PotassiumDichromate_Low". Uses the base liquid operation.
         /// </summary>
-        public PotassiumDichromateLowOperatep(OptClient optClient) : base(optClient)
+        public PotassiumDichromateLowOperate(OptClient optClient) : base(optClient)
         {
             OpName = "PotassiumDichromate_Low";
         }
