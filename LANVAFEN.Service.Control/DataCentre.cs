@@ -117,8 +117,8 @@ namespace LANVAFEN.Service.Control
         /// </summary>
         private static int NextStepByTask(this EquipmentTask task)
         {
-            RouteStep rouTeStep = _routeSteps.FirstOrDefault(item => item.RouteOpKey.Equals(task.RouteType) && item.RouteId.Equals(task.RouteId) && item.RouteStepId.Equals(task.RouteStepId));
-            if (rouTeStep != null) return rouTeStep.NextStep;
+            RouteStep routeStep = _routeSteps.FirstOrDefault(item => item.RouteOpKey.Equals(task.RouteType) && item.RouteId.Equals(task.RouteId) && item.RouteStepId.Equals(task.RouteStepId));
+            if (routeStep != null) return routeStep.NextStep;
             throw new Exception();
         }
 
@@ -142,7 +142,7 @@ namespace LANVAFEN.Service.Control
             EquipmentMotor motor = GetMotor.First(item => item.EquipmentName.Equals(pointName));
             EquipmentArea area = GetAreas.FirstOrDefault(item => item.PointName.Equals(location));
             if (motor == null) throw new ArgumentNullException(pointName);
-            double converPoint = 0;
+            double convertPoint = 0;
             // An unknown location gives zero steps and leaves the motor record untouched.
             if (area == null) return 0;
             switch (pointName)
@@ -152,13 +152,13 @@ namespace LANVAFEN.Service.Control
                     // X, Y and T are relative moves: target minus last final point. With a final
                     // point of 120 and a target of 150 the move is 30, and with a ratio of 10 the
                     // result is -300 steps.
-                    converPoint = area.LocationX - motor.FinalPoint;
+                    convertPoint = area.LocationX - motor.FinalPoint;
                     break;
                 }
 
                 case "MotorY":
                 {
-                    converPoint = area.LocationY - motor.FinalPoint;
+                    convertPoint = area.LocationY - motor.FinalPoint;
                     break;
                 }
 
@@ -166,26 +166,26 @@ namespace LANVAFEN.Service.Control
                 {
                     // Z uses the target directly, not a difference, yet it is still added to the
                     // stored final point below.
-                    converPoint = area.LocationZ;
+                    convertPoint = area.LocationZ;
                     break;
                 }
 
                 case "MotorT":
                 {
-                    converPoint = area.LocationT - motor.FinalPoint;
+                    convertPoint = area.LocationT - motor.FinalPoint;
                     break;
                 }
 
                 default:
                     throw new ArgumentNullException(pointName);
             }
-            motor.FinalPoint += converPoint;
+            motor.FinalPoint += convertPoint;
             // For MotorY the new final point is kept only on the object just queried and is not
             // saved, so the next query returns the stored value again and the next Y move is
             // computed from it.
-            if (pointName == "MotorY") return Convert.ToInt32(Math.Round(-converPoint * motor.ConvertRatio));
+            if (pointName == "MotorY") return Convert.ToInt32(Math.Round(-convertPoint * motor.ConvertRatio));
             _dataManager.Update(motor);
-            return Convert.ToInt32(Math.Round(-converPoint * motor.ConvertRatio));
+            return Convert.ToInt32(Math.Round(-convertPoint * motor.ConvertRatio));
         }
 
         public static EquipmentStatus GetEquipmentState(this string equipmentName)
@@ -450,10 +450,10 @@ namespace LANVAFEN.Service.Control
                 else
                 {
                     // Mid-route the status is left unchanged; only the step fields move forward.
-                    Step msgTmp = GetSteps.FirstOrDefault(item => item.RouteStepId.Equals(routeStep.NextStep));
+                    Step nextStep = GetSteps.FirstOrDefault(item => item.RouteStepId.Equals(routeStep.NextStep));
                     task.RouteStepId = routeStep.NextStep;
-                    task.RouteStep = msgTmp?.RouteStepName;
-                    task.RouteUpdateType = msgTmp?.UpdateRange;
+                    task.RouteStep = nextStep?.RouteStepName;
+                    task.RouteUpdateType = nextStep?.UpdateRange;
                     _dataManager.Update(task);
                 }
             }

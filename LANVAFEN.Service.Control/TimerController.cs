@@ -170,7 +170,7 @@ namespace LANVAFEN.Service.Control
             // name, so a new type must be added to this switch before any task can be built for
             // it. Lower numbers mean higher priority only if the scheduler orders ascending; wash
             // tasks sit above all of these at 500.
-            var (OperateType, Priority) = args.SampleType switch
+            var (operateType, priority) = args.SampleType switch
             {
                 "水样" => ("SY", (int)200),
                 "补杯" => ("SY", (int)100),
@@ -183,14 +183,14 @@ namespace LANVAFEN.Service.Control
             // Only the route with RouteId 1 flagged IsInit "Y" for the operation key starts a
             // task. If none matches, initRoute is null and the initializer below throws
             // NullReferenceException on RouteId, despite the null-conditional uses further down.
-            var initRoute = DataCentre.GetRoutes.FirstOrDefault(item => item.OpKey.Equals(OperateType) && item.RouteId.Equals(1) && item.IsInit.Equals("Y"));
+            var initRoute = DataCentre.GetRoutes.FirstOrDefault(item => item.OpKey.Equals(operateType) && item.RouteId.Equals(1) && item.IsInit.Equals("Y"));
             // The null check inside the predicate keeps this lookup from throwing, but the task
             // still fails later when no initial route exists.
             var initStep = DataCentre.GetSteps.FirstOrDefault(item => initRoute != null && item.RouteStepId.Equals(initRoute.InitStep));
 
             EquipmentTask newTask = new EquipmentTask
             {
-                Priority = Priority,
+                Priority = priority,
                 WaveKey = waveKey,
                 OriginLocalName = args.NodeName,
                 From = args.NodeName,

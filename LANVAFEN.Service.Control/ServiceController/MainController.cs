@@ -66,7 +66,7 @@ namespace LANVAFEN.Service.Control.ServiceController
         /// <returns></returns>
         public bool SetSpeed(MotorSpeed speed)
         {
-            PortArgs serverIsWork = new PortArgs
+            PortArgs speedArgs = new PortArgs
             {
                 TypeName = speed.NodeName,
                 Distance = speed.Speed,
@@ -74,7 +74,7 @@ namespace LANVAFEN.Service.Control.ServiceController
             };
             // Speed, acceleration and deceleration are written in that order; a failed write skips
             // the later ones, and the method returns true only if all three succeed.
-            var result = DataCentre.GetClient.Factory(speed.NodeName).Write(serverIsWork);
+            var result = DataCentre.GetClient.Factory(speed.NodeName).Write(speedArgs);
             PortArgs acSpeed = new PortArgs
             {
                 TypeName = speed.NodeName,
@@ -132,11 +132,11 @@ namespace LANVAFEN.Service.Control.ServiceController
             DataCentre.GetClient.Factory("Heat").Write(args);
             // After the -100 write, the heat rod record is marked stopped and its Udf fields are
             // reset; the return value reflects only the database update, not the device write.
-            var manain = _dataManager.CheckHeatRodStatus();
-            manain.EquipmentState = EquipmentEnum.StateStop;
-            manain.Udf1 = string.Empty;
-            manain.Udf2 = "0";
-            return _dataManager.Update(manain) > 0;
+            var heatRod = _dataManager.CheckHeatRodStatus();
+            heatRod.EquipmentState = EquipmentEnum.StateStop;
+            heatRod.Udf1 = string.Empty;
+            heatRod.Udf2 = "0";
+            return _dataManager.Update(heatRod) > 0;
         }
         /// <summary>
         /// 所有设备回原点
@@ -365,7 +365,7 @@ namespace LANVAFEN.Service.Control.ServiceController
         public IEnumerable<ResponseData> SendSampleToControl(List<SampleDetail> args, string waveKey)
         {
             var dbTasks = new List<EquipmentTask>();
-            var revetTask = new List<ResponseData>();
+            var responses = new List<ResponseData>();
             StringBuilder successTask = new StringBuilder();
             StringBuilder failTask = new StringBuilder();
             // Nodes that already have a task are skipped and listed as failed. For each accepted
@@ -378,8 +378,8 @@ namespace LANVAFEN.Service.Control.ServiceController
                     continue;
                 }
                 successTask.AppendFormat("{0} ", item.NodeName);
-                var Task = CreateTask.NewSampleTask(item, waveKey);
-                dbTasks.Add(Task);
+                var task = CreateTask.NewSampleTask(item, waveKey);
+                dbTasks.Add(task);
                 _dataManager.QuerydeledeTask(item.NodeName);
             }
             _dataManager.Insert(dbTasks);
@@ -391,16 +391,16 @@ namespace LANVAFEN.Service.Control.ServiceController
             {
                 success.Code = 200;
                 success.Message = successTask.ToString() + "任务下发成功！";
-                revetTask.Add(success);
+                responses.Add(success);
             }
             if (failTask.Length > 0)
             {
                 error.Code = 404;
                 error.Message = failTask.ToString() + "地址有在执行的任务，请勿重复下发任务！";
-                revetTask.Add(error);
-                return revetTask;
+                responses.Add(error);
+                return responses;
             }
-            return revetTask;
+            return responses;
         }
 
         /// <summary>
@@ -429,11 +429,11 @@ namespace LANVAFEN.Service.Control.ServiceController
             // Only one residue wash task may exist at a time.
             if (_dataManager.GetResidueWashTask().Any())
                 return false;
-            var Task = CreateTask.NewWashTask(detailName);
+            var task = CreateTask.NewWashTask(detailName);
             // With no wash route there is no task, and false is returned.
-            if (Task == null) return false;
-            Task.WaveKey = waveKey;
-            return _dataManager.Insert(Task) > 0;
+            if (task == null) return false;
+            task.WaveKey = waveKey;
+            return _dataManager.Insert(task) > 0;
         }
 
         /// <summary>

@@ -302,8 +302,8 @@ namespace LANVAFEN.Service.Control.ServiceController
                     TypeName = "MotorZ",
                     Distance = DataCentre.MotorFinal("MotorZ"),
                 };
-                bool res1 = DataCentre.GetClient.Factory("MotorZ").Write(portArg);
-                if (!res1) return false;
+                bool zMoved = DataCentre.GetClient.Factory("MotorZ").Write(portArg);
+                if (!zMoved) return false;
             }
             bool res = await Task.Factory.StartNew(() => DataCentre.GetClient.Factory(name).Write(portArgs));
             // The position is reset only on success, but the motor record is saved in either case.

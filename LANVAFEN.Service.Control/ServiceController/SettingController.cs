@@ -36,20 +36,20 @@ namespace LANVAFEN.Service.Control.ServiceController
             // Speed, acceleration and deceleration are written in that order. Once one write
             // fails, the later ones are skipped.
             bool res = DataCentre.GetClient.Factory(speed.NodeName).Write(args);
-            var args1 = new PortArgs()
+            var acSpeedArgs = new PortArgs()
             {
                 TypeName = speed.NodeName,
                 Distance = speed.AcSpeed,
                 WriteWay = WriteWay.SettingAcSpeed
             };
-            res = res && DataCentre.GetClient.Factory(speed.NodeName).Write(args1);
-            var args2 = new PortArgs()
+            res = res && DataCentre.GetClient.Factory(speed.NodeName).Write(acSpeedArgs);
+            var deSpeedArgs = new PortArgs()
             {
                 TypeName = speed.NodeName,
                 Distance = speed.DeSpeed,
                 WriteWay = WriteWay.SettingDeSpeed
             };
-            res = res && DataCentre.GetClient.Factory(speed.NodeName).Write(args2);
+            res = res && DataCentre.GetClient.Factory(speed.NodeName).Write(deSpeedArgs);
             return res;
         }
 

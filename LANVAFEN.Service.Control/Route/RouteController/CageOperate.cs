@@ -32,8 +32,8 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     {
                         var way = WriteWay._1自动;
                         // The state changes only when the write succeeds.
-                        var _ = CageWriteOperate(way);
-                        res = data.Client.Factory(OpName).Write(_);
+                        var portArgs = CageWriteOperate(way);
+                        res = data.Client.Factory(OpName).Write(portArgs);
                         if (res) cageState.EquipmentState = EquipmentEnum.自动;
                     }
                     break;
@@ -41,8 +41,8 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     if (cageState.EquipmentState.Equals(EquipmentEnum.自动))
                     {
                         var way = WriteWay._0手动;
-                        var _ = CageWriteOperate(way);
-                        res = data.Client.Factory(OpName).Write(_);
+                        var portArgs = CageWriteOperate(way);
+                        res = data.Client.Factory(OpName).Write(portArgs);
                         if (res) cageState.EquipmentState = EquipmentEnum.手动;
 
                         // Blocks the workflow thread for CoolingPipeWatingTime seconds after
@@ -61,12 +61,12 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         #region 03 内部方法
         private PortArgs CageWriteOperate(WriteWay way)
         {
-            PortArgs _in = new PortArgs
+            PortArgs portArgs = new PortArgs
             {
                 TypeName = OpName,
                 WriteWay = way,//自动(1)、手动(0)
             };
-            return _in;
+            return portArgs;
         }
         #endregion
     }

@@ -27,8 +27,8 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             {
                 return true;
             }
-            localtion = _task.To;
-            logger.LogInformation($"加水{localtion}");
+            location = _task.To;
+            logger.LogInformation($"加水{location}");
             DataCentre.GetStorageContent.Factory("Timer").Start();
             System.Threading.Thread.Sleep(2000);
             DataCentre.GetStorageContent.Factory("Timer").Stop();
@@ -50,9 +50,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 _ => throw new ArgumentNullException(_task.TaskType),
             };
 
-            var result = DataCentre.GetStorageContent.Factory(OpName).Start(localtion);
+            var result = DataCentre.GetStorageContent.Factory(OpName).Start(location);
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * volume)));
-            result = DataCentre.GetStorageContent.Factory(OpName).Stop(localtion) && result;
+            result = DataCentre.GetStorageContent.Factory(OpName).Stop(location) && result;
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             total.Total -= 45;
             result = result && DataCentre._dataManager.Update(total) > 0;
@@ -65,23 +65,23 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         /// <returns></returns>
         private bool SYStep()
         {
-            PortArgs roduce = new PortArgs
+            PortArgs portArgs = new PortArgs
             {
                 TypeName = "Heat"
             };
-            var modelTemp = _client.Factory("Heat").Read(roduce) as System.Collections.Generic.Dictionary<string, double>;
+            var modelTemp = _client.Factory("Heat").Read(portArgs) as System.Collections.Generic.Dictionary<string, double>;
             if (DataCentre.GetConfig.AddWaterTemperature < modelTemp["pv"])
             {
                 logger.LogInformation($"加水时温度不匹配：加水温度为：{DataCentre.GetConfig.AddWaterTemperature}，实际温度为：{modelTemp["pv"]}");
                 return false;
             }
             //硫酸
-            DataCentre.GetStorageContent.Factory(OpName).Start(localtion);
+            DataCentre.GetStorageContent.Factory(OpName).Start(location);
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * _liquid.SampleVolume * 0.6)));
-            DataCentre.GetStorageContent.Factory(OpName).Stop(localtion);
-            var result = DataCentre.GetStorageContent.Factory(OpName).Start(localtion);
+            DataCentre.GetStorageContent.Factory(OpName).Stop(location);
+            var result = DataCentre.GetStorageContent.Factory(OpName).Start(location);
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * _liquid.SampleVolume * 0.4)));
-            result = DataCentre.GetStorageContent.Factory(OpName).Stop(localtion) && result;
+            result = DataCentre.GetStorageContent.Factory(OpName).Stop(location) && result;
 
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             total.Total -= 45;
@@ -98,9 +98,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             DataCentre.GetStorageContent.Factory("Timer").Start();
             System.Threading.Thread.Sleep(2000);
             DataCentre.GetStorageContent.Factory("Timer").Stop();
-            var result = DataCentre.GetStorageContent.Factory(OpName).Start(localtion);
+            var result = DataCentre.GetStorageContent.Factory(OpName).Start(location);
             System.Threading.Thread.Sleep(Convert.ToInt32(Math.Round(1000 * _liquid.SampleVolume * 0.5)));
-            result = DataCentre.GetStorageContent.Factory(OpName).Stop(localtion) && result;
+            result = DataCentre.GetStorageContent.Factory(OpName).Stop(location) && result;
             var total = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(OpName)).First();
             total.Total -= 45;
             result = result && DataCentre._dataManager.Update(total) > 0;
@@ -109,7 +109,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
         private static readonly ILogger logger = Logger.BuildLogger.Invoke(typeof(OptClient));
         private const string OpName = "Water";
-        private string localtion;
+        private string location;
         private OptClient _client;
         private DropLiquid _liquid;
         private EquipmentTask _task;

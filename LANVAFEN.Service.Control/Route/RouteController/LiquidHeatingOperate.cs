@@ -35,7 +35,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 //加热完成与初始情况相同，只是启动第一段温度
                 EquipmentEnum.Stop => StopOperate(portArgs, status),
                 //监控升温过程
-                EquipmentEnum.Waiting => WaitiongOperate(portArgs, status),
+                EquipmentEnum.Waiting => WaitingOperate(portArgs, status),
                 //监控时间
                 EquipmentEnum.Start => StartOperate(portArgs, status),
                 _ => false,
@@ -83,9 +83,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
             var duration = DateTime.Now - status.LastTryTime;
             var spend = duration.Hours * 60 + duration.Minutes + duration.Seconds / 60d;
-            var ring = (Convert.ToDouble(status.Udf2) + spend) / @DataCentre.GetHeatingTimeSum();
+            var ring = (Convert.ToDouble(status.Udf2) + spend) / DataCentre.GetHeatingTimeSum();
             UpdateRings(ring);
-            var heating = status.Udf1 is null ? null : @DataCentre.GetHeatingTime(status.Udf1);
+            var heating = status.Udf1 is null ? null : DataCentre.GetHeatingTime(status.Udf1);
             if (heating is null)
             {
                 return false;
@@ -100,9 +100,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             status.Udf2 = sumTime.ToString(CultureInfo.CurrentCulture);
             //进行下一步计时
             if (!heating.CurrentStep.Equals(heating.NextStep) &&
-                @DataCentre.GetHeatingTime(heating.NextStep).HeatingTime > 0)
+                DataCentre.GetHeatingTime(heating.NextStep).HeatingTime > 0)
             {
-                var temperature = @DataCentre.GetHeatingTime(heating.NextStep).Temperature;
+                var temperature = DataCentre.GetHeatingTime(heating.NextStep).Temperature;
                 portArgs.Distance = temperature;
                 var result = _client.Factory(OpName).Write(portArgs);
                 if (result)
@@ -139,7 +139,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         /// <param name="portArgs"></param>
         /// <param name="status"></param>
         /// <returns></returns>
-        private bool WaitiongOperate(PortArgs portArgs, EquipmentStatus status)
+        private bool WaitingOperate(PortArgs portArgs, EquipmentStatus status)
         {
             long setTemp = 0;
             var modelTemp = _client.Factory(OpName).Read(portArgs) as Dictionary<string, double>;
@@ -151,11 +151,11 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             {
                 if (status.Udf1 == "" || status.Udf1 is null)
                 {
-                    setTemp = @DataCentre.GetHeatingTime("Step1").Temperature;
+                    setTemp = DataCentre.GetHeatingTime("Step1").Temperature;
                 }
                 else
                 {
-                    setTemp = @DataCentre.GetHeatingTime(status.Udf1).Temperature;
+                    setTemp = DataCentre.GetHeatingTime(status.Udf1).Temperature;
                 }
 
                 portArgs.Distance = setTemp;

@@ -44,16 +44,16 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     if (MotorZOperate.AxisZdownOrUp && DataCentre.GetConfig.ManiGrabFeedBack)
                     {
                         portArgs.ReadWay = "Judge";
-                        var mainGrabFeedback = Convert.ToBoolean(data.Client.Factory(OpName).Read(portArgs));
+                        var maniGrabFeedback = Convert.ToBoolean(data.Client.Factory(OpName).Read(portArgs));
 
                         //如果反馈为false，则松开机械爪并通知抓取失败
-                        if (!mainGrabFeedback)
+                        if (!maniGrabFeedback)
                         {
                             portArgs.WriteWay = WriteWay._0手动;
                             res = data.Client.Factory(OpName).Write(portArgs);
                             Messager.Send("getCupError", data.Task);
                         }
-                        return mainGrabFeedback;
+                        return maniGrabFeedback;
                     }
 
                     portArgs.WriteWay = WriteWay._1自动;

@@ -22,7 +22,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             SetSpeed(item2);
 
             //XYZ原点复位
-            List<string> lsitMotorNode = new List<string>
+            List<string> listMotorNode = new List<string>
             {
                 "MotorZ", "MotorX","MotorY"
             };
@@ -30,7 +30,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             // Z, X, Y home in turn; once one fails the later ones are not moved, and an exception
             // fails the step.
             var homed = true;
-            lsitMotorNode.ForEach(item =>
+            listMotorNode.ForEach(item =>
             {
                 homed = homed && XYZGoBack(item).GetAwaiter().GetResult();
 

@@ -99,16 +99,16 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         private bool WashLiquid(DataEventArgs data)
         {
             logger.LogInformation("进入润洗（清洗）流程");
-            double washVolum;
+            double washVolume;
             // Only these two task types are accepted. Any other value throws before the pump
             // moves.
             switch (data.Task.TaskType)
             {
                 case "润洗":
-                    washVolum = _liquid.WashVolume;
+                    washVolume = _liquid.WashVolume;
                     break;
                 case "清洗":
-                    washVolum = _liquid.ClearVolume;
+                    washVolume = _liquid.ClearVolume;
                     break;
                 default:
                     throw new ArgumentNullException(data.Task.TaskType);
@@ -132,7 +132,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 ConvertConcentration(_concentrationType);
                 // 20000 steps deliver one drop amount. For example, washing 2 with a drop amount
                 // of 0.05 gives 2 / 0.05 * 20000 = 800000 steps.
-                var motorSteps = Convert.ToInt64(Math.Round(washVolum / _amountValue * 20000));
+                var motorSteps = Convert.ToInt64(Math.Round(washVolume / _amountValue * 20000));
 
                 //写入滴定液
                 var portArgs = new PortArgs() { TypeName = OpName, WriteWay = WriteWay.TitrationCmd, Distance = motorSteps };
@@ -169,7 +169,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 var liquid = DataCentre._dataManager.Query<LiquidTotal>().Where(it => it.LiquidName.Equals(liquidname)).First();
                 // Each concentration pass reduces the stock of its own line, FAS for Low and FAS2
                 // for High.
-                liquid.Total -= washVolum;
+                liquid.Total -= washVolume;
                 res = res && DataCentre._dataManager.Update(liquid) > 0;
             }
 
@@ -201,9 +201,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
             // The camera is opened before stirring so frames are available once mixing ends.
             data.LiquidDrop.Camera.OpenCamera();//打开相机
-            using (var titarteStir = new TitrationStirOperate())
+            using (var titrationStir = new TitrationStirOperate())
             {
-                if (titarteStir.StartStir)
+                if (titrationStir.StartStir)
                 {
                     // BeforeWaitTime is in seconds.
                     Thread.Sleep(1000 * _balanceVals.BeforeWaitTime);//等待充分混合
@@ -215,7 +215,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     data.Task = task;
                     result = CalculateResult(task);
                 }
-                else result = titarteStir.StartStir;
+                else result = titrationStir.StartStir;
             }
 
             //累计体积
@@ -238,11 +238,11 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         /// Manual run driven by dictionary values. Every key read below must be present, and
         /// numbers must parse, or the call throws.
         /// </summary>
-        public bool ManualSampleDropLiquid(Dictionary<string, string> data1)
+        public bool ManualSampleDropLiquid(Dictionary<string, string> values)
         {
-            var Task = new EquipmentTask { TaskType = "水样", GetSampleMultiple = 1 };
-            var data = DataCentre.GetDataArgs(Task);
-            data.Task.QuickTitration = Convert.ToBoolean(data1["IfFastDiding"]);
+            var manualTask = new EquipmentTask { TaskType = "水样", GetSampleMultiple = 1 };
+            var data = DataCentre.GetDataArgs(manualTask);
+            data.Task.QuickTitration = Convert.ToBoolean(values["IfFastDiding"]);
             _graber = data.LiquidDrop.Graber;
             _liquid = data.DataManager.QueryLiquid(OpName);
 
@@ -255,24 +255,24 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
             // One threshold is written to both Low and High, so the selected concentration uses it
             // either way.
-            _balanceVals.LowValue = Convert.ToDouble(data1["YuZhiValue"]);
-            _balanceVals.HighValue = Convert.ToDouble(data1["YuZhiValue"]);
-            _balanceVals.MaxVolume = Convert.ToDouble(data1["MaxTiJiValue"]);
-            _balanceVals.AfterWaitTime = Convert.ToInt32(data1["CheckTimeValue"]);
-            _balanceVals.QuickTitrationValue = Convert.ToDouble(data1["FastDidingValue"]);
+            _balanceVals.LowValue = Convert.ToDouble(values["YuZhiValue"]);
+            _balanceVals.HighValue = Convert.ToDouble(values["YuZhiValue"]);
+            _balanceVals.MaxVolume = Convert.ToDouble(values["MaxTiJiValue"]);
+            _balanceVals.AfterWaitTime = Convert.ToInt32(values["CheckTimeValue"]);
+            _balanceVals.QuickTitrationValue = Convert.ToDouble(values["FastDidingValue"]);
 
             // Maps "低" to "Low" and "高" to "High". Any other value throws.
-            data.Task.SampleConcentration = data1["NongDuValue"] switch
+            data.Task.SampleConcentration = values["NongDuValue"] switch
             {
                 "低" => "Low",
                 "高" => "High",
-                _ => throw new ArgumentNullException(data1["NongDuValue"]),
+                _ => throw new ArgumentNullException(values["NongDuValue"]),
             };
 
             (_concentrationType, _amountValue) = data.Task.SampleConcentration switch
             {
-                "Low" => (WriteWay.SetLowConcentrationCmd, Convert.ToDouble(data1["DropAmountValue"])),
-                "High" => (WriteWay.SetHighConcentrationCmd, Convert.ToDouble(data1["DropAmountValue"])),
+                "Low" => (WriteWay.SetLowConcentrationCmd, Convert.ToDouble(values["DropAmountValue"])),
+                "High" => (WriteWay.SetHighConcentrationCmd, Convert.ToDouble(values["DropAmountValue"])),
                 _ => throw new ArgumentNullException(data.Task.SampleConcentration),
             };
             ConvertConcentration(_concentrationType);
@@ -281,19 +281,19 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
             data.LiquidDrop.Camera.OpenCamera();
 
-            using (var titarteStir = new TitrationStirOperate())
+            using (var titrationStir = new TitrationStirOperate())
             {
-                if (titarteStir.StartStir)
+                if (titrationStir.StartStir)
                 {
                     // Wait time is given in seconds.
-                    Thread.Sleep(1000 * Convert.ToInt32(data1["DengDaiTimeValue"]));
+                    Thread.Sleep(1000 * Convert.ToInt32(values["DengDaiTimeValue"]));
                     var task = data.Task;
                     AdjustCamera(task.SampleConcentration);
                     StartDropLiquid(ref task);
                     data.Task = task;
                     result = CalculateResult(task);
                 }
-                else result = titarteStir.StartStir;
+                else result = titrationStir.StartStir;
             }
 
             //累计体积

@@ -196,8 +196,8 @@ namespace LANVAFEN.Service.Control.TimerControl.ChangeTaskState
             if (list.Any(item => item.Status == TaskState.New || item.Status == TaskState.Doing) && !nextList.Any() && !list.Any(item => item.Status.Equals(TaskState.Doing))
                 /*&& 判断当前任务不是其他任务类型*/&& DataManager.CheckElseRouteId(routeId))/*是否可以下发下一节点*/
             {
-                var doingTask = list.Any(item => item.Status.Equals(TaskState.New));
-                if (!doingTask) return;
+                var hasNewTask = list.Any(item => item.Status.Equals(TaskState.New));
+                if (!hasNewTask) return;
                 EquipmentTask newState = list.FirstOrDefault(item => item.Status.Equals(TaskState.New));
                 ChangeTaskState(newState, "dd");
             }

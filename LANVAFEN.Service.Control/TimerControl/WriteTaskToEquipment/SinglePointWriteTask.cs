@@ -20,7 +20,7 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
         /// <summary>
         /// Only route 1 is searched, and TaskRunning is not checked here.
         /// </summary>
-        private EquipmentTask GetWashNewTask(int routeId)
+        private EquipmentTask GetSinglePointNewTask(int routeId)
         {
             var task = DataManager.QueryDoingSpTaskFirst(TaskState.New, routeId);
             return task;
@@ -29,7 +29,7 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
         public override void WriteTaskToEquipmentEvent()
         {
             // The task checked is the task dispatched.
-            var task = GetWashNewTask(1);
+            var task = GetSinglePointNewTask(1);
             if (task == null) return;
             OperateController.OperateControllerContent(task);
         }

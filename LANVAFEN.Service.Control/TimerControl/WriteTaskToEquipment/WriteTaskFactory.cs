@@ -33,7 +33,7 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
             {
                 if (_writeTasks.TryGetValue(opKey, out var input)) return input;
 
-                WriteTaskToEquipmentImp tast = opKey switch
+                WriteTaskToEquipmentImp writeTask = opKey switch
                 {
                     "Sample" => new SampleWriteTask(_config, _operateController),
                     "Calibration" => new CalibrationWriteTask(_config, _operateController),
@@ -42,8 +42,8 @@ namespace LANVAFEN.Service.Control.TimerControl.WriteTaskToEquipment
                     _ => throw new ArgumentNullException(opKey)
                 };
 
-                _writeTasks.Add(opKey, tast);
-                return tast;
+                _writeTasks.Add(opKey, writeTask);
+                return writeTask;
             }
             catch (Exception ex)
             {
