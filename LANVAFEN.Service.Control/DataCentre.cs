@@ -107,8 +107,7 @@ namespace LANVAFEN.Service.Control
 
         public static CoolingSetting GetCoolingSetting(this string value)
         {
-            var clToDilution = _dataManager.Query<CoolingSetting>().FirstOrDefault(item => item.TypeName.Equals(value));
-            return clToDilution;
+            return _dataManager.Query<CoolingSetting>().FirstOrDefault(item => item.TypeName.Equals(value));
         }
 
         /// <summary>
@@ -124,8 +123,7 @@ namespace LANVAFEN.Service.Control
 
         public static HeatingSetting GetHeatingTime(this string heatStep)
         {
-            HeatingSetting val = GetLiquidHeatings.FirstOrDefault(item => item.CurrentStep.Equals(heatStep));
-            return val;
+            return GetLiquidHeatings.FirstOrDefault(item => item.CurrentStep.Equals(heatStep));
         }
         public static int GetHeatingTimeSum() => GetLiquidHeatings.Sum(item => item.HeatingTime);
 

@@ -172,10 +172,10 @@ namespace LANVAFEN.Service.Control
             // tasks sit above all of these at 500.
             var (operateType, priority) = args.SampleType switch
             {
-                "水样" => ("SY", (int)200),
-                "补杯" => ("SY", (int)100),
-                "空白" => ("SY", (int)300),
-                "标定" => ("BD", (int)400),
+                "水样" => ("SY", 200),
+                "补杯" => ("SY", 100),
+                "空白" => ("SY", 300),
+                "标定" => ("BD", 400),
                 _ => throw new ArgumentNullException(args.SampleType)
             };
 

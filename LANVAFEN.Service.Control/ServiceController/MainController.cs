@@ -163,12 +163,12 @@ namespace LANVAFEN.Service.Control.ServiceController
             // mutated, so the restore call sends 6 as well, unless GetSpeed returns fresh copies.
             if (_config.SpeedWrite)
             {
-                var speed3 = _config.GetSpeed[0];
-                speed3.Speed = 6;
-                SetSpeed(speed3);
-                var speed4 = _config.GetSpeed[1];
-                speed4.Speed = 6;
-                SetSpeed(speed4);
+                var speedX = _config.GetSpeed[0];
+                speedX.Speed = 6;
+                SetSpeed(speedX);
+                var speedY = _config.GetSpeed[1];
+                speedY.Speed = 6;
+                SetSpeed(speedY);
             }
             string[] gobackPoint = new string[] { "MotorX", "MotorY", "MotorT" };
             bool res = zHomed;
@@ -187,10 +187,8 @@ namespace LANVAFEN.Service.Control.ServiceController
             }
             if (_config.SpeedWrite)
             {
-                var speed3 = _config.GetSpeed[0];
-                SetSpeed(speed3);
-                var speed4 = _config.GetSpeed[1];
-                SetSpeed(speed4);
+                SetSpeed(_config.GetSpeed[0]);
+                SetSpeed(_config.GetSpeed[1]);
             }
             
             var cagePortArgs = new PortArgs { TypeName = "Cage", WriteWay = WriteWay.Input };
@@ -216,7 +214,7 @@ namespace LANVAFEN.Service.Control.ServiceController
         /// <returns></returns>
         public bool zBackToPoint()
         {
-            var args = new PortArgs { WriteWay = WriteWay.MoveAuto, TypeName = "MotorZ", Distance = (long)DataCentre.MotorFinal("MotorZ") };
+            var args = new PortArgs { WriteWay = WriteWay.MoveAuto, TypeName = "MotorZ", Distance = DataCentre.MotorFinal("MotorZ") };
             var result = DataCentre.GetClient.Factory("MotorZ").Write(args);
             return result;
         }
@@ -483,8 +481,7 @@ namespace LANVAFEN.Service.Control.ServiceController
                     Reserve = DataCentre._dataManager.GetPid("Dissolve")
                 };
                 DataCentre.GetClient.Factory("Heat").Write(args);
-                var serial = "HeatRod";
-                var equipment = DataCentre.GetEquipmentState(serial);
+                var equipment = DataCentre.GetEquipmentState("HeatRod");
                 equipment.EquipmentState = EquipmentEnum.StateOperating;
                 _dataManager.Update(equipment);
             }

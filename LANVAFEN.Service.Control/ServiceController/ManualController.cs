@@ -190,7 +190,7 @@ namespace LANVAFEN.Service.Control.ServiceController
                 result = result && DataCentre.GetStorageContent.Factory(name).Start(waterName);
                 // The valve stays open for second × 1000 ms, so 3 gives 3000 ms. This blocks a
                 // pool thread for the whole time.
-                Thread.Sleep(Convert.ToInt32(1000 * second));
+                Thread.Sleep(1000 * second);
                 result = DataCentre.GetStorageContent.Factory(name).Stop(waterName) && result;
                 return result;
             });

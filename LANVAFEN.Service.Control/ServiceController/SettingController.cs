@@ -184,7 +184,7 @@ namespace LANVAFEN.Service.Control.ServiceController
                 }
                 else
                 {
-                    double res = bdTasks.Average(item => Convert.ToDouble(item.Amount));
+                    double res = bdTasks.Average(item => item.Amount);
                     bdValue = Math.Round(res, 2);
                 }
             }

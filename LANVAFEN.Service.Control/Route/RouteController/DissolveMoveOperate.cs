@@ -34,25 +34,22 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             {
                 //清理溶杯
                 case "Clear_In":
-                    var speed1 = config.GetSpeed[0];
+                    var speedX = config.GetSpeed[0];
                     // Both configured speed entries are dropped to 6 while the axes home, then
                     // restored from config afterwards.
-                    speed1.Speed = 6;
-                    this.SetSpeed(speed1);
-                    var speed2 = config.GetSpeed[1];
-                    speed2.Speed = 6;
-                    this.SetSpeed(speed2);
-                    List<string> list = new List<string> { "MotorZ", "MotorX", "MotorY" };
+                    speedX.Speed = 6;
+                    this.SetSpeed(speedX);
+                    var speedY = config.GetSpeed[1];
+                    speedY.Speed = 6;
+                    this.SetSpeed(speedY);
                     // The axes home in Z, X, Y order before the restore; once one fails the later
                     // ones are not moved, and an exception fails the step.
-                    list.ForEach(item =>
+                    new List<string> { "MotorZ", "MotorX", "MotorY" }.ForEach(item =>
                     {
                         homed = homed && this.XYZGoBack(item).GetAwaiter().GetResult();
                     });
-                    var speed3 = config.GetSpeed[0];
-                    this.SetSpeed(speed3);
-                    var speed4 = config.GetSpeed[1];
-                    this.SetSpeed(speed4);
+                    this.SetSpeed(config.GetSpeed[0]);
+                    this.SetSpeed(config.GetSpeed[1]);
                     // Clear_In writes 手动 and marks the station 自动; Clear_Out does the reverse.
                     portArgs.WriteWay = WriteWay._0手动;
                     if (dissolveState.EquipmentState.Equals(EquipmentEnum.手动))
@@ -61,21 +58,18 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     }
                     break;
                 case "Clear_Out":
-                    var speed5 = config.GetSpeed[0];
-                    speed5.Speed = 6;
-                    this.SetSpeed(speed5);
-                    var speed6 = config.GetSpeed[1];
-                    speed6.Speed = 6;
-                    this.SetSpeed(speed6);
-                    List<string> list1 = new List<string> { "MotorZ", "MotorX", "MotorY" };
-                    list1.ForEach(item =>
+                    speedX = config.GetSpeed[0];
+                    speedX.Speed = 6;
+                    this.SetSpeed(speedX);
+                    speedY = config.GetSpeed[1];
+                    speedY.Speed = 6;
+                    this.SetSpeed(speedY);
+                    new List<string> { "MotorZ", "MotorX", "MotorY" }.ForEach(item =>
                     {
                         homed = homed && this.XYZGoBack(item).GetAwaiter().GetResult();
                     });
-                    var speed7 = config.GetSpeed[0];
-                    this.SetSpeed(speed7);
-                    var speed8 = config.GetSpeed[1];
-                    this.SetSpeed(speed8);
+                    this.SetSpeed(config.GetSpeed[0]);
+                    this.SetSpeed(config.GetSpeed[1]);
                     portArgs.WriteWay = WriteWay._1自动;
                     if (dissolveState.EquipmentState.Equals(EquipmentEnum.自动))
                     {

@@ -54,7 +54,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                 // by 20.
                 motorMsg.FinalPoint += -(portArg.Distance / motorMsg.ConvertRatio);//modbus发出的指令数值是初始点距离目标点的点位距离，所以需要取反
                 // The stored position is updated only when the write succeeded.
-                var intMotorMsg = DataCentre._dataManager.Update(motorMsg);
+                DataCentre._dataManager.Update(motorMsg);
                 return true;
             }
             else

@@ -13,13 +13,13 @@ namespace LANVAFEN.Service.Control.Route.RouteController
         public virtual bool Operate(ReadConfigUtil config, DataEventArgs data)
         {
 
-            var item1 = config.GetSpeed[0];
-            item1.Speed = 6;
-            SetSpeed(item1);
+            var speedX = config.GetSpeed[0];
+            speedX.Speed = 6;
+            SetSpeed(speedX);
 
-            var item2 = config.GetSpeed[1];
-            item2.Speed = 6;
-            SetSpeed(item2);
+            var speedY = config.GetSpeed[1];
+            speedY.Speed = 6;
+            SetSpeed(speedY);
 
             //XYZ原点复位
             List<string> listMotorNode = new List<string>
@@ -36,11 +36,9 @@ namespace LANVAFEN.Service.Control.Route.RouteController
 
             });
 
-            item1 = config.GetSpeed[0];
-            SetSpeed(item1);
+            SetSpeed(config.GetSpeed[0]);
 
-            item2 = config.GetSpeed[1];
-            SetSpeed(item2);
+            SetSpeed(config.GetSpeed[1]);
 
             return homed && CoolingCommon.CoolingTimeCalculate(EquipmentName, data.DataManager);
         }

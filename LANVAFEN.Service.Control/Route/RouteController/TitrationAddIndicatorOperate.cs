@@ -29,9 +29,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
             {
                 // When the indicator is disabled, only the nozzle is opened and its result
                 // returned.
-                var half = DataCentre.GetStorageContent.Factory(DripNozzleType).Start(null);
-
-                return half;
+                return DataCentre.GetStorageContent.Factory(DripNozzleType).Start(null);
             }
             else
             {

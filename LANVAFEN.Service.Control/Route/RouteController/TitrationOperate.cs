@@ -519,7 +519,7 @@ namespace LANVAFEN.Service.Control.Route.RouteController
                     "标定" => 0d,
                     _ => throw new ArgumentNullException(task.TaskType),
                 };
-                task.Result = Math.Round((double)task.Result, 2);//耗氧量小数点后保留两位
+                task.Result = Math.Round(task.Result, 2);//耗氧量小数点后保留两位
                 // Negative results are clamped to 0.
                 task.Result = task.Result < 0 ? 0 : task.Result;
                 // For Low concentration, results strictly between 0 and 4 are reported as "ND". A
