@@ -54,10 +54,9 @@ namespace LANVAFEN.Service.Dao
             TaskState[] states = new TaskState[] { TaskState.Doing, TaskState.Pendding };
             // Doing and Pendding both count as current, so a queued heating step is returned as
             // well as a running one.
-            List<EquipmentTask> tasks = Db.Queryable<EquipmentTask>()
+            return Db.Queryable<EquipmentTask>()
                 .Where(item => item.RouteStep.Equals("Liquid_Heating") && states.Contains(item.Status))
                 .ToList();
-            return tasks;
         }
 
         public bool QueryContainTask(string pointName)

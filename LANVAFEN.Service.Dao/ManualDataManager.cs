@@ -19,8 +19,7 @@ namespace LANVAFEN.Service.Dao
         public bool GetDoingTask()
         {
             TaskState[] taskStates = { TaskState.Doing, TaskState.Pendding };
-            bool any = Db.Queryable<EquipmentTask>().Where(item => taskStates.Contains(item.Status)).Any();
-            return any;
+            return Db.Queryable<EquipmentTask>().Where(item => taskStates.Contains(item.Status)).Any();
         }
 
 
